@@ -1,5 +1,4 @@
 namespace MeltaZo.Encrypto.Configuration {
-    using MeltaZo.Encrypto.Configuration.Scaffolding;
     using MeltaZo.Encrypto.ModelData;
     using System.ComponentModel;
 

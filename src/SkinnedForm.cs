@@ -2,7 +2,6 @@ namespace MeltaZo.Encrypto.Configuration
 {
     using System;
     using System.ComponentModel;
-    using System.Configuration;
     using System.Deployment;
     using System.Diagnostics;
     using System.Drawing;
@@ -175,7 +174,11 @@ namespace MeltaZo.Encrypto.Configuration
             #endregion
             
             Icon = Resources.GaldaToIcon;
+            // Under Mono the child controls load, and the wizard shows its first page, before
+            // the form's OnLoad, so the wizard data is initialized from the license here too.
+            WizardData.Instance.InitializeFromLicense(Capabilities.Instance);
             InitializeComponent();
+            SetBaseFormGraphics();
 
             // The wizard host must know the toolbar and the content panel before any page
             // navigation happens.
@@ -191,6 +194,7 @@ namespace MeltaZo.Encrypto.Configuration
             // handles a change.
             _pollingTimer.Interval                          = 3000; // 3 seconds
             _pollingTimer.Tick                             += PollingTimer_Tick;
+            _pollingTimer.Start();
 
             // Spin up the timer that checks the screen saver and idle dismount options
             _mountedVolumeOptionsTimer                      = new System.Windows.Forms.Timer();
@@ -606,20 +610,14 @@ namespace MeltaZo.Encrypto.Configuration
                 bool screenSaverState = false;
                   
                 SystemParametersInfo(SPI_GETSCREENSAVERRUNNING, 0, ref screenSaverState, 0);
-                // Dismounts only on the transition into the screen saver. previousScreenSaverState
-                // is not updated in this branch, so it stays false and every later tick while the
-                // saver still runs dismounts again.
+                // Dismounts only on the transition into the screen saver. The state seen on each
+                // tick is remembered, so the next tick can detect a new start of the screen saver.
                 if (screenSaverState && (!previousScreenSaverState))
                 {
                     Encrypto.Engine.ForceDismountAll();
                     skinWizardHost1.ResetAllPageState();
                 }
-                else
-                {
-                    // Remembers the state seen on this tick so the next tick can detect a new
-                    // start of the screen saver.
-                    previousScreenSaverState = screenSaverState;
-                }
+                previousScreenSaverState = screenSaverState;
             }
 
             if (Capabilities.Instance.License.DismountOnIdleTimeout)

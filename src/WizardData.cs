@@ -10,17 +10,6 @@ namespace MeltaZo.Encrypto.Configuration
     using System.IO;
     using System.Windows.Forms;
 
-    enum FlowPath
-    {
-        RunVault,
-        SetupVault
-    }
-
-    enum FlowType
-    {
-        MountOnly,
-        VaultManagement
-    }
     internal class WizardData
     {
         private static WizardData _instance;
@@ -225,7 +214,7 @@ namespace MeltaZo.Encrypto.Configuration
             // Only the Express edition starts in mount-only mode; every other edition clears the
             // flag here.
             _mountOnlyMode = (cap.License.Edition == ProductEdition.GaldaToExpress);
-            _flowType = cap.License.AllowVaultTasks ? FlowType.VaultManagement : FlowType.MountOnly;
+            _flowType = cap.License.AllowVaultTasks ? FlowType.Vault : FlowType.Device;
 
             // Licence items overwrite the defaults above by type, so a credential type the licence
             // does not list keeps its default settings.
@@ -410,6 +399,7 @@ namespace MeltaZo.Encrypto.Configuration
         }
         private Dictionary<string, FileSystemWatcher> _vaultWatchers = new Dictionary<string, FileSystemWatcher>();
         public VaultList()
+            : base(StringComparer.OrdinalIgnoreCase)
         {
         }
 
@@ -533,7 +523,7 @@ namespace MeltaZo.Encrypto.Configuration
 
         public VaultHistory FindVault(string path)
         {
-            string key = path.Replace('\\', '@');
+            string key = path.Replace('\\', '@').Replace('/', '@');
 
             if (ContainsKey(key))
             {
@@ -548,7 +538,7 @@ namespace MeltaZo.Encrypto.Configuration
             string name = Path.GetFileNameWithoutExtension(path);
             // Registering the same path again replaces the existing entry and sets its access date
             // to today.
-            string key = path.Replace('\\', '@');
+            string key = path.Replace('\\', '@').Replace('/', '@');
 
             VaultHistory result = new VaultHistory(name, path,
                 size, driveLetter, DateTime.Now.ToShortDateString());
@@ -563,7 +553,7 @@ namespace MeltaZo.Encrypto.Configuration
         {
             // The entry is removed from memory only; its registry key stays until TrimDeadVaults
             // finds the file missing.
-            string key = @remove.Path.Replace('\\', '@');
+            string key = @remove.Path.Replace('\\', '@').Replace('/', '@');
 
             Remove(key);
         }

@@ -70,7 +70,7 @@ namespace MeltaZo.Encrypto.Configuration
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            Title = Description = Encrypto.Configuration.Properties.Resources.TitleVaultEncrypt;
+            Title = Description = Properties.Resources.TitleVaultEncrypt;
 
             // Setting this property also fills in the free space and the drive format.
             VaultLocation = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
@@ -221,13 +221,13 @@ namespace MeltaZo.Encrypto.Configuration
 
             // The overwrite prompt appears only in the create-vault flow. Other flows proceed even
             // if the file exists.
-            if (WizardData.Instance.FlowPath == WizardData.ConfigPath.CreateVault)
+            if (WizardData.Instance.FlowPath == FlowPath.Encrypt)
             {
                 if (File.Exists(vaultFile))
                 {
                     DialogResult res;
                     // No is the default button, so pressing Enter keeps the existing file.
-                    res = MessageBox.Show(this, Encrypto.Configuration.Properties.Resources.WarningFormatOverwriteVault, "Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                    res = MessageBox.Show(this, Properties.Resources.WarningFormatOverwriteVault, "Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                     if (res == DialogResult.No)
                         return false;
                 }
@@ -536,7 +536,7 @@ namespace MeltaZo.Encrypto.Configuration
         {
              if( string.IsNullOrEmpty( tbVaultFileName.Text ) )
              {
-                MessageBox.Show(this, Encrypto.Configuration.Properties.Resources.ErrorVaultFilenameCannotBeBlank, "Error");
+                MessageBox.Show(this, Properties.Resources.ErrorVaultFilenameCannotBeBlank, "Error");
                 // Restores the last accepted name. It is empty until one has been accepted.
                 tbVaultFileName.Text = _selectedVaultFileName;
                 tbVaultFileName.Focus();
@@ -546,14 +546,14 @@ namespace MeltaZo.Encrypto.Configuration
             // named.
             if( IsPathAlreadyMounted(VaultFullPath))
             {
-                MessageBox.Show(this, Encrypto.Configuration.Properties.Resources.ErrorCreateVaultAlreadyMounted, "Error");
+                MessageBox.Show(this, Properties.Resources.ErrorCreateVaultAlreadyMounted, "Error");
                 tbVaultFileName.Text = _selectedVaultFileName;
                 tbVaultFileName.Focus();
                 return;
             }
             if (!IsValidFilename(tbVaultFileName.Text))
             {
-                MessageBox.Show(this, Encrypto.Configuration.Properties.Resources.ErrorBadVaultName, "Error");
+                MessageBox.Show(this, Properties.Resources.ErrorBadVaultName, "Error");
                 tbVaultFileName.Focus();
                 return;
             }
@@ -618,7 +618,7 @@ namespace MeltaZo.Encrypto.Configuration
             // once.
             if( chkQuickFormat.Checked && _dynamicFormatWarned )
             {
-                MessageBox.Show(this, Encrypto.Configuration.Properties.Resources.WarningDynamicFormatVault, "Confirmation", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, Properties.Resources.WarningDynamicFormatVault, "Confirmation", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 _dynamicFormatWarned = false;
             }
         }

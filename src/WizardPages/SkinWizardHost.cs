@@ -15,7 +15,6 @@ using Gfcs.Drawing;
 using MeltaZo.Encrypto.ModelData;
 using MeltaZo.Encrypto.Configuration;
 using MeltaZo.Encrypto.Configuration.Components;
-using MeltaZo.Encrypto.Configuration.Drawing;
 
 namespace MeltaZo.Encrypto.Configuration.WizardPages
 {
@@ -448,8 +447,8 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
             SetPageIndex(GeneralPage.EncryptFormattingSuccess, new WizardEncryptFormattingSuccess());
             SetPageIndex(GeneralPage.EncryptFormattingDeviceFailure, new WizardMountFailure());
             SetPageIndex(GeneralPage.EncryptFormattingVaultFailure, new WizardMountFailure());
-            SetPageIndex(GeneralPage.EncryptFormatDeviceCancelled, new WizardGeneralResult(WizardGeneralResultType.FormatDeviceCancelled));
-            SetPageIndex(GeneralPage.EncryptFormatVaultCancelled, new WizardGeneralResult(WizardGeneralResultType.FormatVaultCancelled));
+            SetPageIndex(GeneralPage.EncryptFormatDeviceCancelled, new WizardEncryptFormatCancelled(WizardEncryptFormatCancelled.FormatAbortType.Cancel));
+            SetPageIndex(GeneralPage.EncryptFormatVaultCancelled, new WizardEncryptFormatCancelled(WizardEncryptFormatCancelled.FormatAbortType.Cancel));
 
 
             // On the Basic edition, both the start page and the flyover of the Create flow are
@@ -1169,7 +1168,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
                 case GeneralPage.DismountListDrives:
                     {
-                        Boolean dismountForced = true;
+                        Boolean dismountForced = false;
                         MeltaZo.Encrypto.Configuration.Engines.DismountResult dismounted;
                         // Only a locked-files failure asks the user. A Yes answer retries with a
                         // forced dismount, and any other answer or failure leads to
