@@ -34,12 +34,18 @@ namespace MeltaZo.Encrypto.Configuration
         }
 
         /// <summary>
-        /// Shows the main window, a new one when the first was closed.
+        /// Shows the main window. When it was closed, a new one is shown, which stays open and
+        /// brings its own tray icon in place of this one.
         /// </summary>
         public void Open()
         {
             if (_owner == null || _owner.IsDisposed)
-                _owner = new SkinnedForm();
+            {
+                ProgramArguments.StartupHidden = false;
+                Dispose();
+                new SkinnedForm().Show();
+                return;
+            }
 
             _owner.Show();
             _owner.WindowState = FormWindowState.Normal;
