@@ -609,7 +609,10 @@ namespace MeltaZo.Encrypto.Configuration
             {
                 bool screenSaverState = false;
                   
-                SystemParametersInfo(SPI_GETSCREENSAVERRUNNING, 0, ref screenSaverState, 0);
+                // Without user32 (Mono) the screen saver is never seen running.
+                try { SystemParametersInfo(SPI_GETSCREENSAVERRUNNING, 0, ref screenSaverState, 0); }
+                catch (EntryPointNotFoundException) { }
+                catch (DllNotFoundException) { }
                 // Dismounts only on the transition into the screen saver. The state seen on each
                 // tick is remembered, so the next tick can detect a new start of the screen saver.
                 if (screenSaverState && (!previousScreenSaverState))

@@ -266,6 +266,7 @@ namespace MeltaZo.Encrypto.Configuration
 			this.Controls.Add( this.lblVerifyPasswordCount );
 			this.Controls.Add( this.edtVerifyPassword );
 			this.Name = "WizardChangeVaultPassword";
+			this.Size = new System.Drawing.Size( 563, 255 );
 			this.ResumeLayout( false );
 			this.PerformLayout();
 		}
