@@ -1,13 +1,17 @@
-using MeltaZo.Encrypto.ModelData;
-using MeltaZo.Encrypto.Configuration.WizardPages;
+using MeltaZo.Encrypto.Configuration.Properties;
 
 namespace MeltaZo.Encrypto.Configuration
 {
-    public class WizardEncryptFormatVault : SkinWizardPageBase
+    public class WizardEncryptFormatVault : WizardChoiceSummaryPage
     {
         public WizardEncryptFormatVault()
+            : base(Resources.TitleFormatYourVault)
         {
-            Title = "EncryptFormatVault";
+        }
+
+        protected override string Summary
+        {
+            get { return VaultSummary; }
         }
     }
 }

@@ -1,13 +1,17 @@
-using MeltaZo.Encrypto.ModelData;
-using MeltaZo.Encrypto.Configuration.WizardPages;
+using MeltaZo.Encrypto.Configuration.Properties;
 
 namespace MeltaZo.Encrypto.Configuration
 {
-    public class WizardEncryptVaultValidation : SkinWizardPageBase
+    public class WizardEncryptVaultValidation : WizardChoiceSummaryPage
     {
         public WizardEncryptVaultValidation()
+            : base(Resources.TitleVaultEncrypt)
         {
-            Title = "EncryptVaultValidation";
+        }
+
+        protected override string Summary
+        {
+            get { return VaultSummary; }
         }
     }
 }
