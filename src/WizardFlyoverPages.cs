@@ -20,6 +20,8 @@ namespace MeltaZo.Encrypto.Configuration
             lblMessage.Text = message;
         }
 
+        protected string Message { get { return lblMessage.Text; } set { lblMessage.Text = value; } }
+
         private void InitializeComponent()
         {
             this.lblMessage = new System.Windows.Forms.Label();
