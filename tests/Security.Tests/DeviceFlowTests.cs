@@ -44,7 +44,7 @@ namespace Security.Tests
             });
         }
 
-        [Fact(Skip = Later)]
+        [Fact]
         public void MountedDeviceIsDismountedThenMountsWithTheRightPassPhraseOnly()
         {
             WithDevices((form, a, b) =>
@@ -67,7 +67,7 @@ namespace Security.Tests
             });
         }
 
-        [Fact(Skip = Later)]
+        [Fact]
         public void ChangePassPhraseLeavesOutMountedDevicesAndRekeysTheChosenOne()
         {
             WithDevices((form, a, b) =>
@@ -192,8 +192,8 @@ namespace Security.Tests
             Enter(form, "edtVerifyPassword", "secret2");
             Ui.Next(form);
             Assert.Equal(GeneralPage.ChangePasswordDeviceSuccess, Ui.Host(form).CurrentIndex);
-            Assert.Equal(MountResult.Failed0, Encrypto.Engine.MountVolume("K:", image, "secret1", new MountOptionsManaged()));
-            Assert.Equal(MountResult.MountSuccess, Encrypto.Engine.MountVolume("K:", image, "secret2", new MountOptionsManaged()));
+            Assert.Equal(MountResult.Failed0, Encrypto.Engine.MountVolume("L:", image, "secret1", new MountOptionsManaged()));
+            Assert.Equal(MountResult.MountSuccess, Encrypto.Engine.MountVolume("L:", image, "secret2", new MountOptionsManaged()));
         }
 
         /// <summary>From Welcome (or, with no image, from the success page): device, letter H:, pass phrase.</summary>
