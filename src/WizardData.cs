@@ -429,8 +429,9 @@ namespace MeltaZo.Encrypto.Configuration
 
                     string vaultPath = Path.GetDirectoryName(vaultHist.Path);
 
-                    // set file monitoring to detect when a vault is renamed or deleted
-                    if (false == _vaultWatchers.ContainsKey(vaultPath))
+                    // set file monitoring to detect when a vault is renamed or deleted; a folder
+                    // that is gone has nothing to watch, and its vaults are trimmed after reading
+                    if (false == _vaultWatchers.ContainsKey(vaultPath) && Directory.Exists(vaultPath))
                     {
                         FileSystemWatcher vaultWatcher = new FileSystemWatcher(vaultPath);
                         vaultWatcher.NotifyFilter = NotifyFilters.FileName;

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Gfcs.Controls;
 using MeltaZo.Encrypto.Configuration;
@@ -66,9 +67,14 @@ namespace Security.Tests
                     Assert.True(Ui.ToolBar(form).Enabled);
                     Ui.Next(form);
                     Assert.IsType<WizardMountSelectDriveLetter>(Ui.Host(form).CurrentPage);
-                    // TODO after merge: choose drive letter E: on WizardMountSelectDriveLetter, Next;
-                    // the page is WizardMountSuccessful, and Encrypto.Engine.GetMountedDrives() lists
-                    // E: with DriveName "\??\" + path.
+                    ComboBox letters = Ui.Find<ComboBox>(Ui.Host(form).CurrentPage, "cmbDriveLetter");
+                    letters.SelectedItem = letters.Items.Cast<object>().First(i => i.ToString() == "E:");
+                    Ui.Next(form);
+                    Assert.IsType<WizardMountSuccessful>(Ui.Host(form).CurrentPage);
+                    AvailableDrive mounted = Encrypto.Engine.GetMountedDrives().Single();
+                    Assert.Equal("E:", mounted.DriveLetter);
+                    Assert.Equal(@"\??\" + path, mounted.DriveName);
+                    Encrypto.Engine.ForceDismountAll();
                 }
             }));
         }

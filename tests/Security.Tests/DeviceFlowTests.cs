@@ -19,7 +19,7 @@ namespace Security.Tests
         private const string Later = "needs the pages of the other issues";
         private const int ImageSize = 1024 * 1024;
 
-        [Fact(Skip = Later)]
+        [Fact]
         public void EncryptFormatsTheChosenImageThenMountsItAtH()
         {
             WithDevices((form, a, b) =>
