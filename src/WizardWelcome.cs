@@ -84,8 +84,13 @@ namespace MeltaZo.Encrypto.Configuration
         private void Choice_CheckedChanged(object sender, EventArgs e)
         {
             RadioButton choice = (RadioButton)sender;
-            if (choice.Checked)
-                WizardData.Instance.FlowPath = (FlowPath)choice.Tag;
+            if (!choice.Checked)
+                return;
+            WizardData.Instance.FlowPath = (FlowPath)choice.Tag;
+            // Leaving a toolbar button hides the wizard buttons over this page; choosing a task
+            // brings Next back.
+            if (ParentHost != null && Visible)
+                ParentHost.ShowWizardButtons(true);
         }
     }
 }
