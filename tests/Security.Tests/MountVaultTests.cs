@@ -28,7 +28,9 @@ namespace Security.Tests
                     Encrypto.Engine.ForceDismountAll();
                     Directory.Delete(dir, true);
                     // Drops the test's vaults, whose files are gone, from the history and the registry.
-                    WizardData.Instance.VaultHistory.TrimDeadVaults();
+                    // (Mono's registry may not have written a key made this run to disk yet.)
+                    try { WizardData.Instance.VaultHistory.TrimDeadVaults(); }
+                    catch (IOException) { }
                 }
             });
         }

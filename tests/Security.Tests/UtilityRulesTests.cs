@@ -77,24 +77,29 @@ namespace Security.Tests
             Assert.False(GeneralUtilities.CheckPasswordValidity("caf\u00e9"));
             Assert.False(GeneralUtilities.CheckPasswordValidity(null));
 
-            int minimum = WizardData.Instance.MinimumPasswordLength;
-            WizardData.Instance.MinimumPasswordLength = 6;
-            try
+            // Controls are made on the UI thread only: under Mono the first one made fixes the
+            // thread that the background formats report back to.
+            Ui.Run(() =>
             {
-                TextBox editor = new TextBox();
-                Label count = new Label();
-                editor.Text = "abcde";
-                Assert.False(GeneralUtilities.ProcessPasswordCount(editor, count));
-                Assert.Equal("5", count.Text);
-                editor.Text = "abcdef";
-                Assert.True(GeneralUtilities.ProcessPasswordCount(editor, count));
-                editor.Text = "abcde\u00e9";
-                Assert.False(GeneralUtilities.ProcessPasswordCount(editor, count));
-            }
-            finally
-            {
-                WizardData.Instance.MinimumPasswordLength = minimum;
-            }
+                int minimum = WizardData.Instance.MinimumPasswordLength;
+                WizardData.Instance.MinimumPasswordLength = 6;
+                try
+                {
+                    TextBox editor = new TextBox();
+                    Label count = new Label();
+                    editor.Text = "abcde";
+                    Assert.False(GeneralUtilities.ProcessPasswordCount(editor, count));
+                    Assert.Equal("5", count.Text);
+                    editor.Text = "abcdef";
+                    Assert.True(GeneralUtilities.ProcessPasswordCount(editor, count));
+                    editor.Text = "abcde\u00e9";
+                    Assert.False(GeneralUtilities.ProcessPasswordCount(editor, count));
+                }
+                finally
+                {
+                    WizardData.Instance.MinimumPasswordLength = minimum;
+                }
+            });
         }
 
         [Fact]
