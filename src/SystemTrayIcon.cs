@@ -30,7 +30,10 @@ namespace MeltaZo.Encrypto.Configuration
 
         public void ShowBalloon(string title, string text, ToolTipIcon icon)
         {
-            _notifyIcon.ShowBalloonTip(5000, title, text, icon);
+            _notifyIcon.BalloonTipTitle = title;
+            _notifyIcon.BalloonTipText = text;
+            _notifyIcon.BalloonTipIcon = icon;
+            _notifyIcon.ShowBalloonTip(5000);
         }
 
         /// <summary>

@@ -206,7 +206,7 @@ namespace Security.Tests
                 Choose(form, image);
                 Ui.Next(form);
             }
-            ComboBox letters = All<ComboBox>(Page(form)).Single();
+            ComboBox letters = Ui.All<ComboBox>(Page(form)).Single();
             letters.SelectedItem = letters.Items.Cast<object>().First(i => i.ToString().StartsWith("H"));
             Ui.Next(form);
             Enter(form, "edtPassword", passPhrase);
@@ -220,10 +220,7 @@ namespace Security.Tests
 
         private static void Enter(SkinnedForm form, string box, string text) => Ui.Find<TextBox>(Page(form), box).Text = text;
 
-        private static IEnumerable<T> All<T>(Control parent) where T : Control =>
-            parent.Controls.Cast<Control>().SelectMany(c => All<T>(c).Concat(c is T t ? new[] { t } : new T[0]));
-
-        private static IEnumerable<ListViewItem> Items(SkinnedForm form) => All<ListView>(Page(form)).Single().Items.Cast<ListViewItem>();
+        private static IEnumerable<ListViewItem> Items(SkinnedForm form) => Ui.All<ListView>(Page(form)).Single().Items.Cast<ListViewItem>();
 
         private static string[] Listed(SkinnedForm form) => Items(form).Select(i => ((AvailableDrive)i.Tag).DriveName).ToArray();
 
@@ -231,34 +228,6 @@ namespace Security.Tests
         {
             Items(form).Single(i => ((AvailableDrive)i.Tag).DriveName == driveName).Selected = true;
             Ui.Pump(100);
-        }
-
-        /// <summary>
-        /// Answers the message boxes shown meanwhile, in turn, from a timer that runs inside their
-        /// modal loop, and keeps their texts.
-        /// </summary>
-        private sealed class Answers : IDisposable
-        {
-            private readonly Queue<string> _answers;
-            private readonly Timer _timer = new Timer { Interval = 20 };
-            public readonly List<string> Seen = new List<string>();
-
-            public Answers(params string[] answers)
-            {
-                _answers = new Queue<string>(answers);
-                _timer.Tick += (s, e) =>
-                {
-                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
-                    if (box == null || _answers.Count == 0)
-                        return;
-                    Seen.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                    string answer = _answers.Dequeue();
-                    All<Button>(box).First(button => button.Text.Replace("&", "") == answer).PerformClick();
-                };
-                _timer.Start();
-            }
-
-            public void Dispose() => _timer.Dispose();
         }
     }
 }

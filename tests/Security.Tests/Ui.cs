@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -91,6 +92,9 @@ namespace Security.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
+        public static IEnumerable<T> All<T>(Control parent) where T : Control =>
+            parent.Controls.Cast<Control>().SelectMany(c => All<T>(c).Concat(c is T t ? new[] { t } : new T[0]));
+
         public static SkinWizardHost Host(SkinnedForm form)
         {
             return Find<SkinWizardHost>(form, "skinWizardHost1");
@@ -126,5 +130,52 @@ namespace Security.Tests
             next.PerformClick();
             Pump(50);
         }
+    }
+
+    /// <summary>
+    /// Answers the modal windows shown meanwhile, in turn, from a timer that runs inside their
+    /// modal loop, and keeps the message boxes' texts. A step waits for a window it fits; a text
+    /// answer clicks the button so named.
+    /// </summary>
+    internal sealed class Answers : IDisposable
+    {
+        private readonly Queue<Func<Form, bool>> _steps;
+        private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 20 };
+        private Form _answered;
+        public readonly List<string> Seen = new List<string>();
+
+        public Answers(params string[] buttons) : this(buttons.Select(Press).ToArray())
+        {
+        }
+
+        public Answers(params Func<Form, bool>[] steps)
+        {
+            _steps = new Queue<Func<Form, bool>>(steps);
+            _timer.Tick += (s, e) =>
+            {
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                if (top == null || top == _answered || _steps.Count == 0 || !_steps.Peek()(top))
+                    return;
+                _steps.Dequeue();
+                _answered = top;
+                FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (text != null)
+                    Seen.Add((string)text.GetValue(top));
+            };
+            _timer.Start();
+        }
+
+        public int Left => _steps.Count;
+
+        /// <summary>Clicks from the window's own queue, so a box it opens gets its answer too.</summary>
+        public static Func<Form, bool> Press(string button) => form =>
+        {
+            Button target = Ui.All<Button>(form).FirstOrDefault(b => b.Text.Replace("&", "") == button);
+            if (target != null)
+                form.BeginInvoke((Action)target.PerformClick);
+            return target != null;
+        };
+
+        public void Dispose() => _timer.Dispose();
     }
 }
