@@ -60,10 +60,10 @@ namespace MeltaZo.Encrypto.Configuration
             // lblFormatCancelledMessage
             // 
             this.lblFormatCancelledMessage.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
-            this.lblFormatCancelledMessage.Location = new System.Drawing.Point(48, 443);
+            this.lblFormatCancelledMessage.Location = new System.Drawing.Point(48, 72);
             this.lblFormatCancelledMessage.Margin = new System.Windows.Forms.Padding(48, 0, 48, 0);
             this.lblFormatCancelledMessage.Name = "lblFormatCancelledMessage";
-            this.lblFormatCancelledMessage.Size = new System.Drawing.Size(7840, 318);
+            this.lblFormatCancelledMessage.Size = new System.Drawing.Size(459, 120);
             this.lblFormatCancelledMessage.TabIndex = 3;
             this.lblFormatCancelledMessage.Text = "The format process was cancelled.   This device is now in an unusable state until it is reformatted.";
             this.lblFormatCancelledMessage.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -73,10 +73,10 @@ namespace MeltaZo.Encrypto.Configuration
             this.lblFormatCancelled.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.lblFormatCancelled.Font = new System.Drawing.Font("Microsoft Sans Serif", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblFormatCancelled.ForeColor = System.Drawing.Color.Red;
-            this.lblFormatCancelled.Location = new System.Drawing.Point(624, 74);
+            this.lblFormatCancelled.Location = new System.Drawing.Point(48, 24);
             this.lblFormatCancelled.Margin = new System.Windows.Forms.Padding(48, 0, 48, 0);
             this.lblFormatCancelled.Name = "lblFormatCancelled";
-            this.lblFormatCancelled.Size = new System.Drawing.Size(6592, 369);
+            this.lblFormatCancelled.Size = new System.Drawing.Size(459, 40);
             this.lblFormatCancelled.TabIndex = 2;
             this.lblFormatCancelled.Text = "Format Cancelled";
             this.lblFormatCancelled.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -89,6 +89,7 @@ namespace MeltaZo.Encrypto.Configuration
             this.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.Margin = new System.Windows.Forms.Padding(96, 44, 96, 44);
             this.Name = "WizardEncryptFormatCancelled";
+            this.Size = new System.Drawing.Size(555, 255);
             this.ResumeLayout(false);
         }
 

@@ -129,7 +129,13 @@ namespace Security.Tests
                     Ui.HostButton(form, "btnCancel").PerformClick();
                     Assert.True(Ui.Pump(() => !File.Exists(path) && Ui.ToolBar(form).Enabled, 10000));
                     Ui.Pump(300);
-                    Assert.IsType<WizardEncryptFormatCancelled>(Ui.Host(form).CurrentPage);
+                    var page = Assert.IsType<WizardEncryptFormatCancelled>(Ui.Host(form).CurrentPage);
+                    foreach (string name in new[] { "lblFormatCancelled", "lblFormatCancelledMessage" })
+                    {
+                        Label label = Ui.Find<Label>(page, name);
+                        Assert.True(label.Visible && label.Text.Length > 0, name);
+                        Assert.True(page.ClientRectangle.Contains(label.Bounds), name + " at " + label.Bounds + " in " + page.ClientRectangle);
+                    }
                 }
             }));
         }
