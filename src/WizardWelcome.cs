@@ -67,6 +67,7 @@ namespace MeltaZo.Encrypto.Configuration
         public override void OnNavigatedTo(bool next)
         {
             base.OnNavigatedTo(next);
+            SetWizardButtonText(null, null, null);
             Title = Description = Resources.Title;
 
             FlowPath current = WizardData.Instance.FlowPath;

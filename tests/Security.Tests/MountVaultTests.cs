@@ -120,6 +120,10 @@ namespace Security.Tests
 
                     Assert.IsType<WizardMountSuccessful>(Ui.Host(form).CurrentPage);
                     Assert.True(IsMounted("G:", path));
+
+                    Ui.Next(form); // Main
+                    Assert.IsType<WizardWelcome>(Ui.Host(form).CurrentPage);
+                    Assert.Equal(Resources.ButtonTextNext, Ui.HostButton(form, "btnNext").Text);
                 }
             });
         }
