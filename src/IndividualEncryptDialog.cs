@@ -242,7 +242,8 @@ namespace MeltaZo.Encrypto.Configuration
         }
 
         /// <summary>
-        /// Only the Completed stage is acted on; every other stage leaves the dialog as it is.
+        /// Only the Completed and Failed stages are acted on; every other stage leaves the dialog as
+        /// it is.
         /// </summary>
         void FormatStatusChange(object sender, FormatDeviceStageChangeEventArgs e)
         {
@@ -263,6 +264,12 @@ namespace MeltaZo.Encrypto.Configuration
 
                     // cue the dialog to close after this form completes
                     this.Close();
+                }
+                else if (e.Stage == FormatStage.Failed)
+                {
+                    // The dialog stays open, with Encrypt enabled again for another try.
+                    System.Windows.Forms.MessageBox.Show(this, Properties.Resources.DeviceFormatFailed, LABEL_CONFIRMATION);
+                    this.btnOK.Enabled = true;
                 }
             }
             catch (Exception exc)
@@ -395,6 +402,7 @@ namespace MeltaZo.Encrypto.Configuration
             this.cbQuickFormat.TabIndex = 71;
             this.cbQuickFormat.Text = "Quick Format";
             this.cbQuickFormat.UseVisualStyleBackColor = true;
+            this.cbQuickFormat.CheckedChanged += new System.EventHandler(this.cbQuickFormat_CheckedChanged);
             // 
             // label2
             // 

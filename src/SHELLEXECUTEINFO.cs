@@ -9,7 +9,7 @@ namespace MeltaZo.Encrypto.Configuration
     {
         /// <summary>
         /// cbSize must hold the marshaled size of this struct before ShellExecuteEx is called. The
-        /// fields must keep their native order.
+        /// fields must keep their native order, and handles and pointers are pointer-sized.
         /// </summary>
         public int cbSize;
         public uint fMask;
@@ -19,12 +19,12 @@ namespace MeltaZo.Encrypto.Configuration
         public string lpParameters;
         public string lpDirectory;
         public int nShow;
-        public int hInstApp;
-        public int lpIDList;
+        public IntPtr hInstApp;
+        public IntPtr lpIDList;
         public string lpClass;
-        public int hkeyClass;
+        public IntPtr hkeyClass;
         public uint dwHotKey;
-        public int hIcon;
-        public int hProcess;
+        public IntPtr hIcon;
+        public IntPtr hProcess;
     }
 }

@@ -405,9 +405,13 @@ namespace MeltaZo.Encrypto.Configuration
         {
             var rc = new Rectangle(0, 0, Width, Height);
             // Rounds the window corners with a 7-pixel radius. The region is rebuilt on every
-            // resize so it matches the new size.
+            // resize so it matches the new size, and the old one is released.
             var path = ExtendedGraphics.GetRoundedRect(rc, 7);
+            var oldRegion = Region;
             Region = new Region(path);
+            path.Dispose();
+            if (oldRegion != null)
+                oldRegion.Dispose();
             base.OnResize(e);
         }
 
@@ -493,9 +497,9 @@ namespace MeltaZo.Encrypto.Configuration
             }
             var CurrentPoint        = this.PointToClient(Cursor.Position);
 
-            // The title is put back only once the cursor has left the toolbar. While moving
-            // between buttons, the next hover sets its own title.
-            if (!pnlToolBar.Bounds.Contains(CurrentPoint.X, CurrentPoint.Y))
+            // The title is put back only once the cursor has left the toolbar, and only when a
+            // page is shown. While moving between buttons, the next hover sets its own title.
+            if (!pnlToolBar.Bounds.Contains(CurrentPoint.X, CurrentPoint.Y) && (null != skinWizardHost1.CurrentPage))
             {
                 galdaToContent.SetTitle(skinWizardHost1.CurrentPage.Title);
             }
@@ -691,6 +695,13 @@ namespace MeltaZo.Encrypto.Configuration
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // The timers would go on ticking on the closed window. The tray icon stays: after a
+            // hidden start it is the way back to a new window, and it disposes itself.
+            if (disposing)
+            {
+                _pollingTimer.Dispose();
+                _mountedVolumeOptionsTimer.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -309,9 +309,9 @@ namespace MeltaZo.Encrypto.Configuration
 		{
 			Description = GeneralUtilities.CurrentDescription;
 
-			UpdateControls();
 			InitializeColumns();
 			SetInitialWizardButtonState();
+			UpdateControls(); // Next follows the pass phrase boxes, not the initial state
 
 			// Forward entry clears all fields and reloads the list; backward entry keeps the typed
 			// values and only recomputes the Next state.
@@ -494,7 +494,7 @@ namespace MeltaZo.Encrypto.Configuration
 					passwordConfirmationMatches = true; // We just return true - since we deal with this password policy elsewhere
 
 				if( passwordConfirmationMatches == false ) // If still not true - check the two passwords for a match
-					passwordConfirmationMatches = ( edtNewPassword.Text.CompareTo( edtVerifyPassword.Text ) == 0 );
+					passwordConfirmationMatches = ( string.CompareOrdinal( edtNewPassword.Text, edtVerifyPassword.Text ) == 0 );
 			} //if
 
 			if( lblWarningLabel != null )

@@ -294,12 +294,15 @@ namespace MeltaZo.Encrypto.Configuration
             {
                 // CreateSubKey opens the key if it exists and creates it otherwise, so reading
                 // never fails because the key is absent.
-                RegistryKey reg = regParent.CreateSubKey(subKeyName);
-                string name = (string)reg.GetValue("name", null);
-                string path = (string)reg.GetValue("path", null);
-                string sizeString = (string)reg.GetValue("size", null);
-                string driveLetter = (string)reg.GetValue("driveLetter", null);
-                string accessDate = (string)reg.GetValue("lastAccess", null);
+                string name, path, sizeString, driveLetter, accessDate;
+                using (RegistryKey reg = regParent.CreateSubKey(subKeyName))
+                {
+                    name = (string)reg.GetValue("name", null);
+                    path = (string)reg.GetValue("path", null);
+                    sizeString = (string)reg.GetValue("size", null);
+                    driveLetter = (string)reg.GetValue("driveLetter", null);
+                    accessDate = (string)reg.GetValue("lastAccess", null);
+                }
                 UInt64 size;
 
                 // An entry missing any value, or with a size that does not parse as an unsigned
@@ -407,38 +410,37 @@ namespace MeltaZo.Encrypto.Configuration
         {
             try 
             {
-                RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software",
-                        RegistryKeyPermissionCheck.ReadWriteSubTree);
-
-                RegistryKey regCms = reg.CreateSubKey("MeltaZo",
-                         RegistryKeyPermissionCheck.ReadWriteSubTree);
-
-                RegistryKey regCe = regCms.CreateSubKey("GaldaTo");
-
-                string[] values = regCe.GetSubKeyNames();
-
-                foreach (string keyValue in values)
+                using (RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software",
+                        RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (RegistryKey regCms = reg.CreateSubKey("MeltaZo",
+                         RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (RegistryKey regCe = regCms.CreateSubKey("GaldaTo"))
                 {
-                    VaultHistory vaultHist = VaultHistory.ReadFromRegistry(regCe, keyValue);
-                    if (null == vaultHist)
-                        continue;
-                    // The dictionary key is the registry subkey name, which is the vault path with
-                    // each backslash replaced by '@', the same form RegisterVault and FindVault
-                    // build.
-                    this[keyValue] = vaultHist;
+                    string[] values = regCe.GetSubKeyNames();
 
-                    string vaultPath = Path.GetDirectoryName(vaultHist.Path);
-
-                    // set file monitoring to detect when a vault is renamed or deleted; a folder
-                    // that is gone has nothing to watch, and its vaults are trimmed after reading
-                    if (false == _vaultWatchers.ContainsKey(vaultPath) && Directory.Exists(vaultPath))
+                    foreach (string keyValue in values)
                     {
-                        FileSystemWatcher vaultWatcher = new FileSystemWatcher(vaultPath);
-                        vaultWatcher.NotifyFilter = NotifyFilters.FileName;
-                        vaultWatcher.Deleted += VaultDeleted;
-                        vaultWatcher.Renamed += VaultRenamed;
-                        _vaultWatchers[vaultPath] = vaultWatcher;
-                        vaultWatcher.EnableRaisingEvents = true;
+                        VaultHistory vaultHist = VaultHistory.ReadFromRegistry(regCe, keyValue);
+                        if (null == vaultHist)
+                            continue;
+                        // The dictionary key is the registry subkey name, which is the vault path with
+                        // each backslash replaced by '@', the same form RegisterVault and FindVault
+                        // build.
+                        this[keyValue] = vaultHist;
+
+                        string vaultPath = Path.GetDirectoryName(vaultHist.Path);
+
+                        // set file monitoring to detect when a vault is renamed or deleted; a folder
+                        // that is gone has nothing to watch, and its vaults are trimmed after reading
+                        if (false == _vaultWatchers.ContainsKey(vaultPath) && Directory.Exists(vaultPath))
+                        {
+                            FileSystemWatcher vaultWatcher = new FileSystemWatcher(vaultPath);
+                            vaultWatcher.NotifyFilter = NotifyFilters.FileName;
+                            vaultWatcher.Deleted += VaultDeleted;
+                            vaultWatcher.Renamed += VaultRenamed;
+                            _vaultWatchers[vaultPath] = vaultWatcher;
+                            vaultWatcher.EnableRaisingEvents = true;
+                        }
                     }
                 }
             }
@@ -500,20 +502,19 @@ namespace MeltaZo.Encrypto.Configuration
         {
             try
             {
-                Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software",
-                        Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
-
-                Microsoft.Win32.RegistryKey regCms = reg.CreateSubKey("MeltaZo",
-                         Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
-
-                Microsoft.Win32.RegistryKey regGaldato = regCms.CreateSubKey("GaldaTo");
-
-                // Entries are only written or overwritten here; removals are applied to the
-                // registry by TrimDeadVaults.
-                foreach (string keyValue in this.Keys)
+                using (Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software",
+                        Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (Microsoft.Win32.RegistryKey regCms = reg.CreateSubKey("MeltaZo",
+                         Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (Microsoft.Win32.RegistryKey regGaldato = regCms.CreateSubKey("GaldaTo"))
                 {
-                    VaultHistory v = this[keyValue];
-                    v.CreateRegKey(regGaldato, keyValue);
+                    // Entries are only written or overwritten here; removals are applied to the
+                    // registry by TrimDeadVaults and RemoveVaultHistory.
+                    foreach (string keyValue in this.Keys)
+                    {
+                        VaultHistory v = this[keyValue];
+                        v.CreateRegKey(regGaldato, keyValue).Close();
+                    }
                 }
             }  catch (Exception ex)
             {
@@ -552,11 +553,17 @@ namespace MeltaZo.Encrypto.Configuration
 
         public void RemoveVaultHistory(VaultHistory @remove)
         {
-            // The entry is removed from memory only; its registry key stays until TrimDeadVaults
-            // finds the file missing.
+            // The entry leaves memory and the registry, so it does not come back at the next start.
             string key = @remove.Path.Replace('\\', '@').Replace('/', '@');
 
-            Remove(key);
+            if (Remove(key))
+            {
+                using (RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software"))
+                using (RegistryKey regCms = reg.CreateSubKey("MeltaZo"))
+                using (RegistryKey regGaldato = regCms.CreateSubKey("GaldaTo"))
+                    regGaldato.DeleteSubKeyTree(key, false);
+                OnVaultRemoved(@remove);
+            }
         }
 
         public void TrimDeadVaults()

@@ -614,12 +614,11 @@ namespace MeltaZo.Encrypto.Configuration
 
         private void chkQuickFormat_CheckedChanged(object sender, EventArgs e)
         {
-            // The notice shows only while the flag is set, and clearing it means it shows at most
-            // once.
-            if( chkQuickFormat.Checked && _dynamicFormatWarned )
+            // The notice shows until the flag is set, and setting it means it shows at most once.
+            if( chkQuickFormat.Checked && !_dynamicFormatWarned )
             {
                 MessageBox.Show(this, Properties.Resources.WarningDynamicFormatVault, "Confirmation", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                _dynamicFormatWarned = false;
+                _dynamicFormatWarned = true;
             }
         }
 

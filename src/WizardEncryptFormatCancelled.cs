@@ -112,7 +112,7 @@ namespace MeltaZo.Encrypto.Configuration
             if (_abortType == FormatAbortType.Error)
             {
                 this.lblFormatCancelled.Text = Properties.Resources.MessageFormatFailed;
-                this.lblFormatCancelledMessage.Text = Properties.Resources.DeviceFormatFailed;
+                this.lblFormatCancelledMessage.Text = WizardData.Instance.FlowType == FlowType.Vault ? Properties.Resources.VaultFormatFailed : Properties.Resources.DeviceFormatFailed;
 
             }
             else

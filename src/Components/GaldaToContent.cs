@@ -39,6 +39,11 @@ namespace MeltaZo.Encrypto.Configuration.Components
         /// without a drag leaves the form size unchanged.
         /// </summary>
         private bool frmIsResizing;
+        /// <summary>
+        /// Set while the bottom-left grip is dragged: the form then grows to the left and keeps
+        /// its right edge.
+        /// </summary>
+        private bool frmGrowsLeft;
 
         #endregion Components
 
@@ -199,12 +204,13 @@ namespace MeltaZo.Encrypto.Configuration.Components
 
         /// <summary>
         /// DrawReversibleFrame inverts the screen, so drawing the same rectangle twice removes it.
-        /// The first MouseMove erases this frame: it finds frmIsResizing false and redraws the
+        /// The first MouseMove, or a MouseUp without a move, erases this frame by redrawing the
         /// rectangle left here.
         /// </summary>
         private void PicCorner_MouseDown(object sender, MouseEventArgs e)
         {
-            frmRectangle.Location = new Point(this.SkinnedForm.Left, this.SkinnedForm.Top);
+            frmGrowsLeft = sender == picBottomLeftCorner;
+            frmRectangle.Location = FrameLocation(frmWidth);
             frmRectangle.Size = new Size(frmWidth, frmHeight);
             ControlPaint.DrawReversibleFrame(frmRectangle, Color.Empty, FrameStyle.Thick);
         }
@@ -212,13 +218,12 @@ namespace MeltaZo.Encrypto.Configuration.Components
         private void PicCorner_MouseUp(object sender, MouseEventArgs e)
         {
             // Redraw the last outline to erase it before the new size is applied to the form.
+            frmRectangle.Location = FrameLocation(frmWidth);
+            frmRectangle.Size = new Size(frmWidth, frmHeight);
+            ControlPaint.DrawReversibleFrame(frmRectangle, Color.Empty, FrameStyle.Thick);
             if (frmIsResizing)
             {
-                frmRectangle.Location = new Point(this.SkinnedForm.Left, this.SkinnedForm.Top);
-                frmRectangle.Size = new Size(frmWidth, frmHeight);
-                ControlPaint.DrawReversibleFrame(frmRectangle, Color.Empty, FrameStyle.Thick);
-                this.SkinnedForm.Width = frmWidth;
-                this.SkinnedForm.Height = frmHeight;
+                this.SkinnedForm.Bounds = new Rectangle(FrameLocation(frmWidth), new Size(frmWidth, frmHeight));
                 frmIsResizing = false;
             }
         }
@@ -227,9 +232,9 @@ namespace MeltaZo.Encrypto.Configuration.Components
         {
             if (e.Button == MouseButtons.Left)
             {
-                // The size runs from the form's top-left to the cursor in screen coordinates and
-                // is clamped to at least 800 x 550.
-                int newFrmWidth = Control.MousePosition.X - SkinnedForm.Location.X;
+                // The size runs from the form's top-left, or from its top-right for the bottom-left
+                // grip, to the cursor in screen coordinates and is clamped to at least 800 x 550.
+                int newFrmWidth = frmGrowsLeft ? SkinnedForm.Right - Control.MousePosition.X : Control.MousePosition.X - SkinnedForm.Location.X;
                 int newFrmHeight = Control.MousePosition.Y - SkinnedForm.Location.Y;
                 frmWidth = newFrmWidth < 800 ? 800 : newFrmWidth;
                 frmHeight = newFrmHeight < 550 ? 550 : newFrmHeight;
@@ -240,17 +245,26 @@ namespace MeltaZo.Encrypto.Configuration.Components
 
                 if (frmIsResizing)
                 {
-                    frmRectangle.Location = new Point(this.SkinnedForm.Left, this.SkinnedForm.Top);
+                    frmRectangle.Location = FrameLocation(frmLastWidth);
                     frmRectangle.Size = new Size(frmLastWidth, frmLastHeight);
                 }
                 frmIsResizing = true;
                 ControlPaint.DrawReversibleFrame(frmRectangle, Color.Empty, FrameStyle.Thick);
                 frmLastWidth = frmWidth;
                 frmLastHeight = frmHeight;
-                frmRectangle.Location = new Point(this.SkinnedForm.Left, this.SkinnedForm.Top);
+                frmRectangle.Location = FrameLocation(frmWidth);
                 frmRectangle.Size = new Size(frmWidth, frmHeight);
                 ControlPaint.DrawReversibleFrame(frmRectangle, Color.Empty, FrameStyle.Thick);
             }
+        }
+
+        /// <summary>
+        /// Top-left corner of an outline of the given width: at the form's left edge, or ending at
+        /// its right edge while the bottom-left grip is dragged.
+        /// </summary>
+        private Point FrameLocation(int width)
+        {
+            return new Point(frmGrowsLeft ? this.SkinnedForm.Right - width : this.SkinnedForm.Left, this.SkinnedForm.Top);
         }
 
         #endregion Resize Form by Dragging Corner
@@ -258,7 +272,7 @@ namespace MeltaZo.Encrypto.Configuration.Components
         #region Overrides
 
         /// <summary>
-        /// _title is set here, so a SetTitle call made before load is overwritten by "CE-Secure".
+        /// _title is set to "CE-Secure" here only when no SetTitle call came before load.
         /// Painting needs the _font created here.
         /// </summary>
         protected override void OnLoad(EventArgs e)
@@ -282,7 +296,8 @@ namespace MeltaZo.Encrypto.Configuration.Components
             this.btnCMS.SelectedLeaveImage = Resources.cmslink_default;
             this.picBottomRightCorner.Image = Resources.BottomRightCorner;
             this.picBottomLeftCorner.Image = Resources.BottomLeftCorner;
-            _title = "CE-Secure";
+            if (_title == null)
+                _title = "CE-Secure";
             _font = new Font("Century Gothic", 16.0F, FontStyle.Bold);
             _textBrush = new SolidBrush(Color.FromArgb(213, 216, 232));
         }

@@ -55,6 +55,7 @@ namespace MeltaZo.Encrypto.Configuration.Controls
             {
                components.Dispose();
             }
+            roundedBorderPath.Dispose();
          }
          base.Dispose(disposing);
       }
@@ -108,6 +109,7 @@ namespace MeltaZo.Encrypto.Configuration.Controls
          // the client area.
          Rectangle clientWindow = new Rectangle( 0, 0, Width-1, Height-1 );
 
+         roundedBorderPath.Dispose(); // The previous paint's path is released before it is replaced
          roundedBorderPath = Gfcs.Drawing.ExtendedGraphics.GetRoundedRect( clientWindow, 5.0f );
 
          e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
@@ -157,10 +159,12 @@ namespace MeltaZo.Encrypto.Configuration.Controls
                // covers it.
                e.Graphics.DrawPath( SystemPens.ControlDark, roundedBorderPath ); // Put the border back on the control
 
-               StringFormat sf = new StringFormat();
-               sf.Alignment = StringAlignment.Center;
-               sf.LineAlignment = StringAlignment.Center;
-               e.Graphics.DrawString( passwordStrength.ToString(), this.Font, Brushes.Black, clientWindow, sf );
+               using( StringFormat sf = new StringFormat() )
+               {
+                  sf.Alignment = StringAlignment.Center;
+                  sf.LineAlignment = StringAlignment.Center;
+                  e.Graphics.DrawString( passwordStrength.ToString(), this.Font, Brushes.Black, clientWindow, sf );
+               }
 
                base.OnPaint( e );
                break;

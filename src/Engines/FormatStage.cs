@@ -6,12 +6,14 @@ namespace MeltaZo.Encrypto.Configuration.Engines
     public enum FormatStage
     {
         /// <summary>
-        /// The explicit values run from 0 to 4 in progress order, so stages compare numerically.
+        /// The explicit values from 0 to 4 run in progress order, so stages compare numerically.
+        /// Failed comes last, in place of Completed, for a format that failed.
         /// </summary>
         Initializing = 0,
         AnalyzingFileSystem = 1,
         LayingDownTracks = 2,
         EncryptingAllocationTables = 3,
-        Completed = 4
+        Completed = 4,
+        Failed = 5
     }
 }

@@ -21,8 +21,6 @@ namespace MeltaZo.Encrypto.Configuration.Engines
 
         CryptoWrap.Processor _processor = new Processor();
 
-        EventHandler<FormatDeviceStageChangeEventArgs> _formatCallback = null;
-
         #endregion
 
         #region Methods
@@ -118,8 +116,8 @@ namespace MeltaZo.Encrypto.Configuration.Engines
             // match the engine's codes.
             int result = _processor.MountVolume(driveNumber, devicePath, password, false, false, mountOptions);
 
-            // update the name of the drive if it's in read/write mode
-            if (!mountOptions.ReadOnly)
+            // update the name of the drive if it was mounted in read/write mode
+            if (!mountOptions.ReadOnly && (MountResult)result == MountResult.MountSuccess)
             {
                 // apply the label
                 DriveInfo[] drives = DriveInfo.GetDrives();
@@ -129,8 +127,6 @@ namespace MeltaZo.Encrypto.Configuration.Engines
                     // the upper-cased letter. The label is set only on the first match.
                     if (!string.IsNullOrEmpty(drive.Name) && drive.Name[0] == driveLetter[0])
                     {
-                        // The label is applied whatever the mount result was, so a failed mount
-                        // can still relabel an existing drive with that letter.
                         drive.VolumeLabel = mountOptions.VolumeName;
                         break;
                     }
@@ -198,29 +194,26 @@ namespace MeltaZo.Encrypto.Configuration.Engines
         public bool FormatDeviceAsync(AvailableDrive drive, FormatOptions formatOptions, CryptoOptions cryptoOptions, CompleteCredentials credentials, EventHandler<FormatDeviceStageChangeEventArgs> callback, FormatStatusUpdate progressCallback)
         {
             FormatVolumeProcess process = new FormatVolumeProcess(progressCallback, callback, drive, formatOptions, cryptoOptions, credentials);
-            // The completion handler is stored in one field shared by all runs, so starting a
-            // second background format before the first finishes sends both completion notices to
-            // the second caller's handler.
-            _formatCallback = callback;
+            // The completion handler travels with its own process, so each background format
+            // reports to the caller that started it, even while another one runs.
             // use a background worker to run the format
             BackgroundWorker worker = new BackgroundWorker();
             worker.DoWork += new DoWorkEventHandler(worker_DoWork);
-            worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
+            worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs e) { worker_RunWorkerCompleted(process, e); };
             worker.RunWorkerAsync(process);
 
             // This always returns true once the worker is queued. The format result comes only
-            // through the Completed stage notice, not through this return value.
+            // through the Completed or Failed stage notice, not through this return value.
             return true;
         }
 
         public bool FormatVaultAsync(string vaultFile, ulong vaultSize, FormatOptions formatOptions, CryptoOptions cryptoOptions, CompleteCredentials credentials, EventHandler<FormatDeviceStageChangeEventArgs> callback, FormatStatusUpdate progressCallback)
         {
             FormatVaultProcess process = new FormatVaultProcess(progressCallback, callback, vaultFile, vaultSize, formatOptions, cryptoOptions, credentials);
-            _formatCallback = callback;
             // use a background worker to run the format
             BackgroundWorker worker = new BackgroundWorker();
             worker.DoWork += new DoWorkEventHandler(worker_DoWork);
-            worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
+            worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs e) { worker_RunWorkerCompleted(process, e); };
             worker.RunWorkerAsync(process);
 
             return true;
@@ -242,21 +235,24 @@ namespace MeltaZo.Encrypto.Configuration.Engines
 
         #region FormatVolumeProcess
 
+        /// <summary>
+        /// sender is the finished format's process, which carries its caller's handler.
+        /// </summary>
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Completed is raised whether the format succeeded, failed or threw. The worker's
-            // Result and Error are not looked at here, so the caller cannot tell the outcome from
-            // this notice.
-            OnStageChanged(FormatStage.Completed);
+            // Completed is raised only when the format succeeded; a format that failed or threw
+            // raises Failed, so the caller can tell the outcome from this notice.
+            bool succeeded = e.Error == null && true.Equals(e.Result);
+            OnStageChanged(((CryptoProcess)sender)._formatCB, succeeded ? FormatStage.Completed : FormatStage.Failed);
         }
 
-        void OnStageChanged(FormatStage stage)
+        void OnStageChanged(EventHandler<FormatDeviceStageChangeEventArgs> formatCallback, FormatStage stage)
         {
-            if (_formatCallback != null)
+            if (formatCallback != null)
             {
                 // The stage notice goes through InvokeUtilities rather than being called directly,
                 // since the completion event fires after the background worker finishes.
-                InvokeUtilities.InvokeEvent(_formatCallback, this, new FormatDeviceStageChangeEventArgs(stage));
+                InvokeUtilities.InvokeEvent(formatCallback, this, new FormatDeviceStageChangeEventArgs(stage));
             }
         }
 
@@ -276,7 +272,7 @@ namespace MeltaZo.Encrypto.Configuration.Engines
         abstract class CryptoProcess
         {
             protected FormatStatusUpdate _progressCB;
-            protected EventHandler<FormatDeviceStageChangeEventArgs> _formatCB;
+            public EventHandler<FormatDeviceStageChangeEventArgs> _formatCB;
 
             public CryptoProcess(FormatStatusUpdate progressCB, EventHandler<FormatDeviceStageChangeEventArgs> formatCB)
             {

@@ -379,12 +379,14 @@ namespace MeltaZo.Encrypto.Configuration.Utilities
             get
             {
                 // Check if current user is in Administrator group 
-                WindowsIdentity selfID = WindowsIdentity.GetCurrent();
-                // This reflects the token of the running process. Under UAC, a non-elevated
-                // process of an administrator account reports false.
-                WindowsPrincipal winPrincipal = new WindowsPrincipal(selfID);
-                bool isAdmin = winPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
-                return isAdmin;
+                using (WindowsIdentity selfID = WindowsIdentity.GetCurrent())
+                {
+                    // This reflects the token of the running process. Under UAC, a non-elevated
+                    // process of an administrator account reports false.
+                    WindowsPrincipal winPrincipal = new WindowsPrincipal(selfID);
+                    bool isAdmin = winPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
+                    return isAdmin;
+                }
             }
         }
 

@@ -170,8 +170,12 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
             // The old region is released before the new one is assigned. The control is clipped to
             // a rectangle with corners of radius 10 whenever its size changes.
+            Region oldRegion = this.Region;
             this.Region = null;
+            if (oldRegion != null)
+                oldRegion.Dispose();
             this.Region = new Region(grPath);
+            grPath.Dispose();
 
             base.OnSizeChanged(e);
         }
@@ -445,8 +449,8 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
             SetPageIndex(GeneralPage.EncryptFormatProgress, new WizardGeneralProgress(ceInterface));
 
             SetPageIndex(GeneralPage.EncryptFormattingSuccess, new WizardEncryptFormattingSuccess());
-            SetPageIndex(GeneralPage.EncryptFormattingDeviceFailure, new WizardMountFailure());
-            SetPageIndex(GeneralPage.EncryptFormattingVaultFailure, new WizardMountFailure());
+            SetPageIndex(GeneralPage.EncryptFormattingDeviceFailure, new WizardEncryptFormatCancelled(WizardEncryptFormatCancelled.FormatAbortType.Error));
+            SetPageIndex(GeneralPage.EncryptFormattingVaultFailure, new WizardEncryptFormatCancelled(WizardEncryptFormatCancelled.FormatAbortType.Error));
             SetPageIndex(GeneralPage.EncryptFormatDeviceCancelled, new WizardEncryptFormatCancelled(WizardEncryptFormatCancelled.FormatAbortType.Cancel));
             SetPageIndex(GeneralPage.EncryptFormatVaultCancelled, new WizardEncryptFormatCancelled(WizardEncryptFormatCancelled.FormatAbortType.Cancel));
 
@@ -483,8 +487,8 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
             // change password device/vault    
             SetPageIndex(GeneralPage.ChangePasswordListDrives, new WizardGeneralSelectDevice(SelectDeviceType.Mountable, true, false));
             SetPageIndex(GeneralPage.ChangePasswordChangePassword, new WizardChangePasswordChangePassword());
-            SetPageIndex(GeneralPage.ChangePasswordDeviceSuccess, new WizardGeneralResult(WizardGeneralResultType.ChangePasswordVaultSuccess));
-            SetPageIndex(GeneralPage.ChangePasswordVaultSuccess, new WizardGeneralResult(WizardGeneralResultType.ChangePasswordDeviceSuccess));
+            SetPageIndex(GeneralPage.ChangePasswordDeviceSuccess, new WizardGeneralResult(WizardGeneralResultType.ChangePasswordDeviceSuccess));
+            SetPageIndex(GeneralPage.ChangePasswordVaultSuccess, new WizardGeneralResult(WizardGeneralResultType.ChangePasswordVaultSuccess));
             SetPageIndex(GeneralPage.ChangePasswordFailure, new WizardGeneralResult(WizardGeneralResultType.ChangePasswordFailure));
 
         }
@@ -791,9 +795,9 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
             if (btnNext.Visible && btnNext.Enabled)
                 _hostForm.AcceptButton = btnNext;
-            else if (btnPrevious.Visible && btnNext.Visible)
+            else if (btnPrevious.Visible && btnPrevious.Enabled)
                 _hostForm.AcceptButton = btnPrevious;
-            else if (btnCancel.Visible && btnCancel.Visible)
+            else if (btnCancel.Visible && btnCancel.Enabled)
                 _hostForm.AcceptButton = btnCancel;
             else
                 _hostForm.AcceptButton = null;
@@ -968,14 +972,14 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
 
         /// <summary>
-        /// Cancelling while the format is running pauses the format first. The result is passed to
-        /// EndPauseFormat, and true lets the cancel continue.
+        /// Cancelling while the format is running pauses the format first and asks the user. The
+        /// answer is passed to EndPauseFormat, and true lets the cancel continue.
         /// </summary>
         public virtual Boolean OnCanceling()
         {
             if (this.CurrentPage.Index == (int)GeneralPage.EncryptFormatProgress)
             {
-                bool wasCanceled = true;
+                bool wasCanceled = false;
                 WizardGeneralProgress progressPage = (WizardGeneralProgress)CurrentPage;
                 progressPage.BeginPauseFormat();
 
@@ -1099,10 +1103,13 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
                 // Leaving a result page clears the toolbar selection so a new flow can start from
                 // Welcome.
                 case GeneralPage.EncryptFormatVaultCancelled:
+                case GeneralPage.EncryptFormattingVaultFailure:
                     _toolBar.ClearToolbarSelectedButton(null, true);
                     return GetPageIndex(GeneralPage.Welcome);
 
                 case GeneralPage.EncryptFormatProgress:
+                    if (((WizardGeneralProgress)CurrentPage).FormatFailed)
+                        return GetPageIndex(GeneralPage.EncryptFormattingVaultFailure);
                     // When the license allows it, the main password just created is kept as
                     // ActivePassword for the mount that follows.
                     if (Capabilities.Instance.License.CacheEncryptPasswordForMounting)
@@ -1218,16 +1225,17 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
                     {
                         bool res = Encrypto.Engine.ChangePassword(WizardData.Instance.VaultFile.Path, WizardData.Instance.Password, WizardData.Instance.NewPassword);
 
-                        return GetPageIndex(res ? GeneralPage.ChangePasswordDeviceSuccess : GeneralPage.ChangePasswordFailure);
+                        return GetPageIndex(res ? GeneralPage.ChangePasswordVaultSuccess : GeneralPage.ChangePasswordFailure);
                     }
 
                 case GeneralPage.ChangePasswordChangePassword:
                     {
                         bool res = Encrypto.Engine.ChangePassword(WizardData.Instance.CurrentDrive, WizardData.Instance.Password, WizardData.Instance.NewPassword);
 
-                        return GetPageIndex(res ? GeneralPage.ChangePasswordVaultSuccess : GeneralPage.ChangePasswordFailure);
+                        return GetPageIndex(res ? GeneralPage.ChangePasswordDeviceSuccess : GeneralPage.ChangePasswordFailure);
                     }
 
+                case GeneralPage.ChangePasswordVaultSuccess:
                 case GeneralPage.ChangePasswordDeviceSuccess:
                     _toolBar.ClearToolbarSelectedButton(null, true);
                     return GetPageIndex(GeneralPage.Welcome);
@@ -1332,6 +1340,8 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
                     return GetPageIndex(GeneralPage.Welcome);
 
                 case GeneralPage.EncryptFormatProgress:
+                    if (((WizardGeneralProgress)CurrentPage).FormatFailed)
+                        return GetPageIndex(GeneralPage.EncryptFormattingDeviceFailure);
                     return GetPageIndex(GeneralPage.EncryptFormattingSuccess);
 
                 case GeneralPage.EncryptFormattingSuccess:

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Gfcs.Controls;
 using MeltaZo.Encrypto.Configuration;
 using MeltaZo.Encrypto.Configuration.Engines;
+using MeltaZo.Encrypto.Configuration.Properties;
 using MeltaZo.Encrypto.ModelData;
 using Xunit;
 
@@ -34,7 +35,8 @@ namespace Security.Tests
 
         private static void WaitForFormat(SkinnedForm form)
         {
-            Assert.IsType<WizardGeneralProgress>(Ui.Host(form).CurrentPage);
+            // A small format may be done before Next returns.
+            Assert.True(Ui.Host(form).CurrentPage is WizardGeneralProgress || Ui.Host(form).CurrentPage is WizardEncryptFormattingSuccess);
             Assert.True(Ui.Pump(() => Ui.Host(form).CurrentPage is WizardEncryptFormattingSuccess, 30000));
         }
 
@@ -126,7 +128,11 @@ namespace Security.Tests
                     Assert.True(Ui.Pump(() => bar.Value > 0, 10000));
                     Assert.False(Ui.ToolBar(form).Enabled || Ui.HostButton(form, "btnNext").Enabled || Ui.HostButton(form, "btnPrevious").Enabled);
 
-                    Ui.HostButton(form, "btnCancel").PerformClick();
+                    using (Answers answers = new Answers("Yes"))
+                    {
+                        Ui.HostButton(form, "btnCancel").PerformClick();
+                        Assert.Equal(0, answers.Left);
+                    }
                     Assert.True(Ui.Pump(() => !File.Exists(path) && Ui.ToolBar(form).Enabled, 10000));
                     Ui.Pump(300);
                     var page = Assert.IsType<WizardEncryptFormatCancelled>(Ui.Host(form).CurrentPage);
@@ -136,6 +142,25 @@ namespace Security.Tests
                         Assert.True(label.Visible && label.Text.Length > 0, name);
                         Assert.True(page.ClientRectangle.Contains(label.Bounds), name + " at " + label.Bounds + " in " + page.ClientRectangle);
                     }
+                }
+            }));
+        }
+
+        [Fact]
+        public void AFormatThatFailsShowsTheFormatFailedPage()
+        {
+            Ui.Run(() => InTempFolder(folder =>
+            {
+                Ui.SetLicense(ProductEdition.Home);
+                using (SkinnedForm form = Ui.OpenMainWindow())
+                {
+                    StartCreate(form, folder, 1);
+                    EnterPassPhrase(form, "Secret pass 1");
+                    Directory.Delete(folder);
+                    Ui.Next(form);
+                    Assert.True(Ui.Pump(() => Ui.Host(form).CurrentPage is WizardEncryptFormatCancelled, 10000));
+                    Assert.Equal(Resources.VaultFormatFailed, Ui.Find<Label>(Ui.Host(form).CurrentPage, "lblFormatCancelledMessage").Text);
+                    Directory.CreateDirectory(folder);
                 }
             }));
         }

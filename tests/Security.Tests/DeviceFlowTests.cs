@@ -127,7 +127,8 @@ namespace Security.Tests
                     Ui.Next(form);
                     Assert.Equal(new[] { Resources.WarningDynamicFormatDevice, Resources.WarningFormatOverwriteDevice, Resources.WarningFormatOverwriteDevice }, boxes.Seen);
                 }
-                Assert.Equal(GeneralPage.EncryptFormatProgress, Ui.Host(form).CurrentIndex);
+                // A quick format of 1 MB may be done before Next returns.
+                Assert.Contains(Ui.Host(form).CurrentIndex, new[] { GeneralPage.EncryptFormatProgress, GeneralPage.EncryptFormattingSuccess });
                 WizardData data = WizardData.Instance;
                 Assert.Equal(("secret1", true, DriveFormat.NTFS, EncryptionAlg.Twofish, HashAlg.SHA256), (data.Credentials.MainCredential.Password,
                     data.FormatOptions.QuickFormat, data.FormatOptions.Format.Value, data.CryptoOptions.Encryption, data.CryptoOptions.Hash));
@@ -192,6 +193,7 @@ namespace Security.Tests
             Enter(form, "edtVerifyPassword", "secret2");
             Ui.Next(form);
             Assert.Equal(GeneralPage.ChangePasswordDeviceSuccess, Ui.Host(form).CurrentIndex);
+            Assert.Equal(Resources.DeviceChangePassphraseSuccess, Ui.Find<Label>(Page(form), "lblResult").Text);
             Assert.Equal(MountResult.Failed0, Encrypto.Engine.MountVolume("L:", image, "secret1", new MountOptionsManaged()));
             Assert.Equal(MountResult.MountSuccess, Encrypto.Engine.MountVolume("L:", image, "secret2", new MountOptionsManaged()));
         }

@@ -72,6 +72,11 @@ namespace Security.Tests
                 using (IndividualEncryptDialog dialog = new IndividualEncryptDialog(new AvailableDrive("E", image)))
                 using (Answers answers = new Answers(Fill("secret1", "secret2"), Answers.Press("OK"), Fill("abc", "abc"), Answers.Press("OK"), Answers.Press("Cancel")))
                 {
+                    using (Answers warning = new Answers("OK"))
+                    {
+                        Ui.Find<CheckBox>(dialog, "cbQuickFormat").Checked = true;
+                        Assert.Equal(new[] { IndividualEncryptDialog.QUICKFORMAT_WARNING }, warning.Seen);
+                    }
                     Assert.Equal(DialogResult.Cancel, dialog.ShowDialog(form));
                     Assert.Equal(0, answers.Left);
                     Assert.Equal(new[] { IndividualEncryptDialog.ERROR_PASSPHRASE_MUST_MATCH_ENCRYPT, IndividualEncryptDialog.ERROR_PASSPHRASE_MUST_MATCH_ENCRYPT }, answers.Seen);

@@ -1,4 +1,7 @@
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Gfcs.Controls;
 using MeltaZo.Encrypto.Configuration;
 using MeltaZo.Encrypto.ModelData;
@@ -24,6 +27,30 @@ namespace Security.Tests
                     Ui.Raise(buttons[1], "OnMouseLeave");
                     Assert.Null(Ui.Host(form).GetCover());
                     Assert.IsType<WizardWelcome>(Ui.Host(form).CurrentPage);
+                }
+            });
+        }
+
+        [Fact]
+        public void DraggingTheBottomLeftGripLeftWidensTheWindowToTheLeft()
+        {
+            Ui.Run(() =>
+            {
+                Ui.SetLicense(ProductEdition.Basic);
+                using (SkinnedForm form = Ui.OpenMainWindow())
+                {
+                    form.Location = new Point(300, 20);
+                    Ui.Pump(100);
+                    Rectangle before = form.Bounds;
+                    Control grip = Ui.Find<Control>(form, "picBottomLeftCorner");
+                    Cursor.Position = new Point(before.Left - 100, before.Top + 600);
+                    Ui.Pump(100);
+                    MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+                    foreach (string method in new[] { "OnMouseDown", "OnMouseMove", "OnMouseUp" })
+                        typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grip, new object[] { press });
+                    Ui.Pump(100);
+                    Assert.Equal(before.Width + 100, form.Width);
+                    Assert.Equal(before.Right, form.Right);
                 }
             });
         }

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using MeltaZo.Encrypto.Configuration;
 using MeltaZo.Encrypto.Configuration.Engines;
+using MeltaZo.Encrypto.Configuration.Properties;
 using MeltaZo.Encrypto.Configuration.WizardPages;
 using MeltaZo.Encrypto.ModelData;
 using Xunit;
@@ -65,6 +66,7 @@ namespace Security.Tests
         {
             Ui.ClickToolbar(form, "btnChangePassphrase");
             WizardChangeVaultPassword page = Assert.IsType<WizardChangeVaultPassword>(Ui.Host(form).CurrentPage);
+            Assert.False(Ui.HostButton(form, "btnNext").Enabled);
             ListView list = Ui.Find<ListView>(page, "lvMountedVaultHistory");
             ListViewItem item = list.Items.Cast<ListViewItem>().Single(i => ((VaultHistory)i.Tag).Path == vault);
             Ui.Pump(50);
@@ -93,7 +95,8 @@ namespace Security.Tests
                 Ui.Next(form);
 
                 Assert.IsType<WizardGeneralResult>(Ui.Host(form).CurrentPage);
-                Assert.Equal(GeneralPage.ChangePasswordDeviceSuccess, Ui.Host(form).CurrentIndex); // C12: the vault flow's success slot
+                Assert.Equal(GeneralPage.ChangePasswordVaultSuccess, Ui.Host(form).CurrentIndex);
+                Assert.Equal(Resources.VaultChangePassphraseSuccess, Ui.Find<Label>(Ui.Host(form).CurrentPage, "lblResult").Text);
                 Assert.False(Ui.HostButton(form, "btnPrevious").Enabled);
                 Assert.True(Mounts(vault, "B-phrase2"));
                 Assert.False(Mounts(vault, "A-phrase1"));
