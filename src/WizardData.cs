@@ -8,6 +8,7 @@ namespace MeltaZo.Encrypto.Configuration
     using ModelData;
     using System.Diagnostics;
     using System.IO;
+    using System.Threading;
     using System.Windows.Forms;
 
     internal class WizardData
@@ -401,6 +402,10 @@ namespace MeltaZo.Encrypto.Configuration
             }
         }
         private Dictionary<string, FileSystemWatcher> _vaultWatchers = new Dictionary<string, FileSystemWatcher>();
+        // Watcher events arrive on a pool thread; they are handed to the thread that made the list
+        // (the UI thread), so the list and the registry change only there.
+        private readonly SynchronizationContext _owner = SynchronizationContext.Current;
+        private readonly int _ownerThreadId = Thread.CurrentThread.ManagedThreadId;
         public VaultList()
             : base(StringComparer.OrdinalIgnoreCase)
         {
@@ -465,6 +470,11 @@ namespace MeltaZo.Encrypto.Configuration
 
         private void VaultRenamed(object sender, RenamedEventArgs e)
         {
+            if (_owner != null && Thread.CurrentThread.ManagedThreadId != _ownerThreadId)
+            {
+                _owner.Post(delegate { VaultRenamed(sender, e); }, null);
+                return;
+            }
             // Events for files that are not in the history are ignored, because the watcher
             // reports every file in the folder.
             VaultHistory vaultRenamed = GetVault(e.OldFullPath);
@@ -483,6 +493,11 @@ namespace MeltaZo.Encrypto.Configuration
 
         private void VaultDeleted(object sender, FileSystemEventArgs e)
         {
+            if (_owner != null && Thread.CurrentThread.ManagedThreadId != _ownerThreadId)
+            {
+                _owner.Post(delegate { VaultDeleted(sender, e); }, null);
+                return;
+            }
             VaultHistory vaultDeleted = GetVault(e.FullPath);
             if (null == vaultDeleted)
                 return;
