@@ -268,7 +268,7 @@ namespace MeltaZo.Encrypto.Configuration
                 else if (e.Stage == FormatStage.Failed)
                 {
                     // The dialog stays open, with Encrypt enabled again for another try.
-                    System.Windows.Forms.MessageBox.Show(this, Properties.Resources.DeviceFormatFailed, LABEL_CONFIRMATION);
+                    System.Windows.Forms.MessageBox.Show(this, Properties.Resources.DeviceFormatFailed, "Error");
                     this.btnOK.Enabled = true;
                 }
             }

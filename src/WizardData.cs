@@ -428,15 +428,16 @@ namespace MeltaZo.Encrypto.Configuration
                         VaultHistory vaultHist = VaultHistory.ReadFromRegistry(regCe, keyValue);
                         if (null == vaultHist)
                             continue;
-                        // The dictionary key is the registry subkey name, which is the vault path with
-                        // each backslash replaced by '@', the same form RegisterVault and FindVault
-                        // build.
+                        // The dictionary key is the registry subkey name, which is the vault path
+                        // with each backslash replaced by '@', the same form RegisterVault and
+                        // FindVault build.
                         this[keyValue] = vaultHist;
 
                         string vaultPath = Path.GetDirectoryName(vaultHist.Path);
 
-                        // set file monitoring to detect when a vault is renamed or deleted; a folder
-                        // that is gone has nothing to watch, and its vaults are trimmed after reading
+                        // set file monitoring to detect when a vault is renamed or deleted; a
+                        // folder that is gone has nothing to watch, and its vaults are trimmed after
+                        // reading
                         if (false == _vaultWatchers.ContainsKey(vaultPath) && Directory.Exists(vaultPath))
                         {
                             FileSystemWatcher vaultWatcher = new FileSystemWatcher(vaultPath);
