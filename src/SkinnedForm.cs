@@ -2,10 +2,8 @@ namespace MeltaZo.Encrypto.Configuration
 {
     using System;
     using System.ComponentModel;
-    using System.Deployment;
     using System.Diagnostics;
     using System.Drawing;
-    using System.Drawing.Drawing2D;
     using System.Globalization;
     using System.IO;
     using System.Runtime.InteropServices;
@@ -19,7 +17,6 @@ namespace MeltaZo.Encrypto.Configuration
     using Gfcs;
     using Gfcs.Controls;
     using Gfcs.Drawing;
-    using Gfcs.Utilities;
     using ModelData;
     using MountAgent;
 
@@ -214,35 +211,35 @@ namespace MeltaZo.Encrypto.Configuration
 
         private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            DisplayUnhandledExceptions(e.ExceptionObject);
+            TraceUnhandledException(e.ExceptionObject);
         }
 
         private static void OnThreadUnhandledException(object sender, ThreadExceptionEventArgs e)
         {
-            DisplayUnhandledExceptions(e.Exception);
+            TraceUnhandledException(e.Exception);
         }
 
         /// <summary>
         /// Accepts any object, because non-CLS exceptions reach AppDomain handlers as objects not
         /// derived from Exception. A null object is logged as an empty string.
         /// </summary>
-        private static void DisplayUnhandledExceptions(object o)
+        private static void TraceUnhandledException(object exceptionObject)
         {
             try
             {
-                var sb = string.Empty;
-                if (null != o)
+                var message = string.Empty;
+                if (null != exceptionObject)
                 {
-                    sb = string.Format(CultureInfo.InvariantCulture, "{0}", o);
+                    message = string.Format(CultureInfo.InvariantCulture, "{0}", exceptionObject);
                 }
 
-                if (o is Exception)
+                if (exceptionObject is Exception)
                 {
-                    Helpers.Tracer.TraceEvent(TraceEventType.Critical, 0, sb);
+                    Helpers.Tracer.TraceEvent(TraceEventType.Critical, 0, message);
                 }
                 else
                 {
-                    Helpers.Tracer.TraceEvent(TraceEventType.Critical, 0, "Non-exception error: " + sb);
+                    Helpers.Tracer.TraceEvent(TraceEventType.Critical, 0, "Non-exception error: " + message);
                 }
             }
             catch
@@ -288,19 +285,19 @@ namespace MeltaZo.Encrypto.Configuration
             }
 
             // Spin up the Systray icon
-            _trayIcon = new SystemTrayIcon(this, Configuration.Encrypto.ApplicationName);
+            _trayIcon = new SystemTrayIcon(this, Encrypto.ApplicationName);
 
             base.OnLoad(e);
 
             var res = Helpers.GetResourceManager(GetType());
 
-            // Spin up the background thread for file decryption
-            var bwFileDecryption = new BackgroundWorker();
-            bwFileDecryption.DoWork += worker_DoWork;
+            // Spin up the background thread that creates the engine
+            var engineStartWorker = new BackgroundWorker();
+            engineStartWorker.DoWork += worker_DoWork;
             // Touching Encrypto.Engine on a worker thread creates the engine singleton without
             // blocking the form's load. Handlers above also use Encrypto.Engine and may be the
             // first to reach it.
-            bwFileDecryption.RunWorkerAsync();
+            engineStartWorker.RunWorkerAsync();
 
             // Handle hiding the window
             if (ProgramArguments.StartupHidden)
@@ -312,7 +309,7 @@ namespace MeltaZo.Encrypto.Configuration
         void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             // instantiate the main singleton to start the background thread.
-            var e2 = Encrypto.Engine;
+            var engine = Encrypto.Engine;
         }
 
         protected override CreateParams CreateParams
@@ -346,17 +343,15 @@ namespace MeltaZo.Encrypto.Configuration
                     break;
 
                 case WM_POWERBROADCAST:
-                    var pwrEvent = m.WParam;
                     // If the user is supposed to dismount on the computer going to sleep, do so immediately
-                    if ((pwrEvent.ToInt32() == PBT_APMSUSPEND) && (Capabilities.Instance.License.DismountOnPowerSavingMode))
+                    if ((m.WParam.ToInt32() == PBT_APMSUSPEND) && (Capabilities.Instance.License.DismountOnPowerSavingMode))
                         Encrypto.Engine.ForceDismountAll();
                     break;
 
                 case WM_DEVICECHANGE:
-                    var dbt = m.WParam;
                     // Removals are handled by checking every mounted container against the file
                     // system, not by decoding the device in lParam.
-                    if (dbt.ToInt32() == DBT_DEVICEREMOVECOMPLETE)
+                    if (m.WParam.ToInt32() == DBT_DEVICEREMOVECOMPLETE)
                     {
                         DismountRemovedDrives();
                     }
@@ -381,15 +376,15 @@ namespace MeltaZo.Encrypto.Configuration
         private void DismountRemovedDrives()
         {
             var mountedDrives = Encrypto.Engine.GetMountedDrives();
-            var directoryPrefix = @"\??\";
+            var containerPathPrefix = @"\??\";
 
             foreach (var mountedDrive in mountedDrives)
             {
                 // Only drives whose name starts with the "\??\" prefix are file-backed containers.
                 // The rest of the name is the container path; for "\??\C:\v.enc" it is "C:\v.enc".
-                if (mountedDrive.DriveName.StartsWith(directoryPrefix))
+                if (mountedDrive.DriveName.StartsWith(containerPathPrefix))
                 {
-                    var containerPath = mountedDrive.DriveName.Substring(directoryPrefix.Length);
+                    var containerPath = mountedDrive.DriveName.Substring(containerPathPrefix.Length);
 
                     // A container file that no longer exists means its storage was removed, so the
                     // volume is dismounted.
@@ -420,18 +415,17 @@ namespace MeltaZo.Encrypto.Configuration
             if (_lockInterface)
                 return;
 
-            var _control            = sender as Control;
-            var _button             = sender as ImageButton;
-            var buttonData          = _control.Tag as SecureToolbarButtonData;
+            var control             = sender as Control;
+            var button              = sender as ImageButton;
+            var buttonData          = control.Tag as SecureToolbarButtonData;
             // Clears the hover cover before navigating, so the hover preview does not stay over
             // the real page.
             pnlToolBar_ButtonHoverLeave(sender, e);
             // Switching away from the selected button asks the current page whether it may be
             // left. If it refuses, the previous button is re-selected and navigation is abandoned.
-            if (null != pnlToolBar.CurrentButton && _button != pnlToolBar.CurrentButton)
+            if (null != pnlToolBar.CurrentButton && button != pnlToolBar.CurrentButton)
             {
-                var MayCancelPage               = skinWizardHost1.CurrentPage.RequireCancelOnClose();
-                if (MayCancelPage)
+                if (skinWizardHost1.CurrentPage.RequireCancelOnClose())
                 {
                     if (!skinWizardHost1.OnCanceling())
                     {
@@ -441,12 +435,12 @@ namespace MeltaZo.Encrypto.Configuration
                     }
                     else
                     {
-                        pnlToolBar.ClearToolbarSelectedButton(_button, false);
+                        pnlToolBar.ClearToolbarSelectedButton(button, false);
                     }
                 }
                 else
                 {
-                    pnlToolBar.ClearToolbarSelectedButton(_button, false);
+                    pnlToolBar.ClearToolbarSelectedButton(button, false);
                 }
             }
 
@@ -454,7 +448,7 @@ namespace MeltaZo.Encrypto.Configuration
             // without it fails here.
             skinWizardHost1.NavigateTo(buttonData.ClickPageIndex);
             skinWizardHost1.ShowWizardButtons(buttonData.ShowWizardButtonsOnPageClick);
-            pnlToolBar.CurrentButton            = _button;
+            pnlToolBar.CurrentButton            = button;
         }
 
         void pnlToolBar_ButtonHoverEnter(object sender, EventArgs e)
@@ -462,17 +456,17 @@ namespace MeltaZo.Encrypto.Configuration
             if (_lockInterface)
                 return;
 
-            var _control            = sender as Control;
-            var _button             = _control as ImageButton;
-            var buttonData          = _control.Tag as SecureToolbarButtonData;
+            var control             = sender as Control;
+            var button              = control as ImageButton;
+            var buttonData          = control.Tag as SecureToolbarButtonData;
 
             // Highlight the button
-            if ((null != pnlToolBar.CurrentButton) && (pnlToolBar.CurrentButton != _button))
+            if ((null != pnlToolBar.CurrentButton) && (pnlToolBar.CurrentButton != button))
             {
                 pnlToolBar.CurrentButton.Selected = false;
             }
             // The hover preview is shown only over buttons that are not already the selected page.
-            if (!_button.Selected)
+            if (!button.Selected)
             {
                 skinWizardHost1.AddCover(buttonData.HoverPage);
                 skinWizardHost1.ShowWizardButtons(false);
@@ -495,11 +489,11 @@ namespace MeltaZo.Encrypto.Configuration
                 skinWizardHost1.HideCover();
                 skinWizardHost1.ShowWizardButtons(true);
             }
-            var CurrentPoint        = this.PointToClient(Cursor.Position);
+            var cursorPoint        = this.PointToClient(Cursor.Position);
 
             // The title is put back only once the cursor has left the toolbar, and only when a
             // page is shown. While moving between buttons, the next hover sets its own title.
-            if (!pnlToolBar.Bounds.Contains(CurrentPoint.X, CurrentPoint.Y) && (null != skinWizardHost1.CurrentPage))
+            if (!pnlToolBar.Bounds.Contains(cursorPoint.X, cursorPoint.Y) && (null != skinWizardHost1.CurrentPage))
             {
                 galdaToContent.SetTitle(skinWizardHost1.CurrentPage.Title);
             }
@@ -534,10 +528,10 @@ namespace MeltaZo.Encrypto.Configuration
             var normalString    = String.Format(CultureInfo.InvariantCulture, "{0}_default", imageBase);
             var pressString     = String.Format(CultureInfo.InvariantCulture, "{0}_press", imageBase);
             var hoverString     = String.Format(CultureInfo.InvariantCulture, "{0}_hover", imageBase);
-            var noramlImage     = Helpers.GetEmbeddedResourceImage(normalString);
+            var normalImage     = Helpers.GetEmbeddedResourceImage(normalString);
             var pressImage      = Helpers.GetEmbeddedResourceImage(pressString);
             var hoverImage      = Helpers.GetEmbeddedResourceImage(hoverString);
-            AddButtonImages(controlButtonType, noramlImage, pressImage, hoverImage);
+            AddButtonImages(controlButtonType, normalImage, pressImage, hoverImage);
         }
 
 
@@ -549,13 +543,13 @@ namespace MeltaZo.Encrypto.Configuration
         private void MountAgent_DriveStatusChanged(object sender, DeviceStatusChangedEventArgs e)
         {
             // Are we on the wrong thread?
-            if (true == this.InvokeRequired)
+            if (this.InvokeRequired)
             {
                 // Delegate.
-                var de      = new EventHandler<DeviceStatusChangedEventArgs>(MountAgent_DriveStatusChanged);
+                var handler = new EventHandler<DeviceStatusChangedEventArgs>(MountAgent_DriveStatusChanged);
                 // Re-enters this handler on the UI thread and returns, so the tray icon and the
                 // wizard are only touched from the thread that owns them.
-                Invoke(de, new object[] { sender, e });
+                Invoke(handler, new object[] { sender, e });
                 return;
             }
 
@@ -570,7 +564,7 @@ namespace MeltaZo.Encrypto.Configuration
                 {
                     // Mount failure, reported as false, cancels the insertion event. The form and
                     // the tray icon are passed so the mount can interact with the user.
-                    if (!Configuration.Encrypto.MountDrive(e.DevicePath, new string(e.DriveLetter, 1), false, this, _trayIcon))
+                    if (!Encrypto.MountDrive(e.DevicePath, letter, false, this, _trayIcon))
                     {
                         // The mount did not succeed so cancel the drive insertion event
                         e.Cancel        = true;
@@ -607,7 +601,7 @@ namespace MeltaZo.Encrypto.Configuration
             }
         }
 
-        private void _mountedVolumeOptionsTimer_Tick(object sender, System.EventArgs e)
+        private void _mountedVolumeOptionsTimer_Tick(object sender, EventArgs e)
         {
             if (Capabilities.Instance.License.DismountOnScreenSaver)
             {
@@ -676,8 +670,8 @@ namespace MeltaZo.Encrypto.Configuration
             if (this.InvokeRequired)
             {
                 // Marshals to the UI thread, because callers may lock input from worker threads.
-                LockInputHandler doit = new LockInputHandler(LockInput);
-                this.Invoke(doit, lockInterface);
+                LockInputHandler handler = new LockInputHandler(LockInput);
+                this.Invoke(handler, lockInterface);
                 return;
             }
 

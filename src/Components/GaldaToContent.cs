@@ -316,7 +316,7 @@ namespace MeltaZo.Encrypto.Configuration.Components
             // The right cap starts one pixel to the left so it overlaps the middle image's edge.
             Rectangle visualRightRectangle = new Rectangle(visualMiddleRectangle.Right - 1, 0, Resources.centertopblank_right.Width, Resources.centertopblank_left.Height);
             // The text sits 35 px below the top of the tab.
-            RectangleF textRectangle = new RectangleF(visualMiddleRectangle.X, visualMiddleRectangle.Y + (float)35, visualMiddleRectangle.Width, visualMiddleRectangle.Height);
+            RectangleF textRectangle = new RectangleF(visualMiddleRectangle.X, visualMiddleRectangle.Y + 35f, visualMiddleRectangle.Width, visualMiddleRectangle.Height);
             graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
             graphics.DrawImage(Resources.centertopblank_left, visualLeftRectangle);
             graphics.DrawImage(Resources.centertopblank_middle, visualMiddleRectangle);

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
 using MeltaZo.Encrypto.Configuration.Utilities;
 
 namespace MeltaZo.Encrypto.Configuration.Controls
@@ -17,7 +16,7 @@ namespace MeltaZo.Encrypto.Configuration.Controls
       /// <summary>
       /// Required designer variable.
       /// </summary>
-      private System.ComponentModel.IContainer components;
+      private IContainer components;
       private PasswordStrength passwordStrength;
 
       private GraphicsPath roundedBorderPath = new GraphicsPath();
@@ -34,7 +33,7 @@ namespace MeltaZo.Encrypto.Configuration.Controls
       /// <summary>
       /// Required for Windows Forms designer support.
       /// </summary>
-      public PasswordStrengthIndicator(System.ComponentModel.IContainer container)
+      public PasswordStrengthIndicator(IContainer container)
       {
          // Rejects a null container before registering, because the container owns disposal of
          // this control.

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Collections;
 using System.Xml;
 using System.IO;
 
@@ -13,7 +12,6 @@ using Gfcs.Controls;
 using Gfcs.Drawing;
 
 using MeltaZo.Encrypto.ModelData;
-using MeltaZo.Encrypto.Configuration;
 using MeltaZo.Encrypto.Configuration.Components;
 
 namespace MeltaZo.Encrypto.Configuration.WizardPages
@@ -37,7 +35,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
         private string _finishButtonText;
         private Control _mainPage;
         private Control _coverPage;
-        private Dictionary<SkinWizardPageBase, GeneralPage> _pageIndexLookup;
+        private Dictionary<SkinWizardPageBase, GeneralPage> _pageTypeByPage;
         private Collection<SkinWizardPageBase> _pages = new Collection<SkinWizardPageBase>();
         private WizardPropertiesDictionary _properties = new WizardPropertiesDictionary();
         private string _defaultTitle = string.Empty;
@@ -165,7 +163,6 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
         protected override void OnSizeChanged(EventArgs e)
         {
             System.Drawing.Drawing2D.GraphicsPath grPath = ExtendedGraphics.GetRoundedRect(
-                (System.Drawing.RectangleF)
                 ClientRectangle, 10);
 
             // The old region is released before the new one is assigned. The control is clipped to
@@ -262,7 +259,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
             get
             {
                 // This throws if no page has been shown yet, because _currentPage is then null.
-                return _pageIndexLookup[_currentPage];
+                return _pageTypeByPage[_currentPage];
             }
         }
 
@@ -409,7 +406,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
         public void Initialize()
         {
-            _pageIndexLookup = new Dictionary<SkinWizardPageBase, GeneralPage>();
+            _pageTypeByPage = new Dictionary<SkinWizardPageBase, GeneralPage>();
 
             NextButtonText = MeltaZo.Encrypto.Configuration.Properties.Resources.ButtonTextNext;
             PreviousButtonText = MeltaZo.Encrypto.Configuration.Properties.Resources.ButtonTextPrevious;
@@ -417,10 +414,10 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
             FinishButtonText = MeltaZo.Encrypto.Configuration.Properties.Resources.ButtonTextFinish;
             CloseButtonText = MeltaZo.Encrypto.Configuration.Properties.Resources.ButtonTextClose;
 
-            InitializeVaultPages();
+            InitializePages();
         }
 
-        void InitializeVaultPages()
+        void InitializePages()
         {
             ClearAllPages();
 
@@ -510,7 +507,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
             // The lookup is keyed by page instance, so several instances of the same class, such
             // as the WizardMountFailure pages, each keep their own GeneralPage.
-            _pageIndexLookup[page] = pageType;
+            _pageTypeByPage[page] = pageType;
 
             // Pages are added hidden. Only NavigateTo makes one visible.
             page.Visible = false;
@@ -528,7 +525,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
         /// This maps each GeneralPage to its index in _pages. GetPageIndex throws
         /// KeyNotFoundException for a type that was never registered.
         /// </summary>
-        Dictionary<GeneralPage, int> _mainPages = new Dictionary<GeneralPage, int>();
+        Dictionary<GeneralPage, int> _pageIndexByType = new Dictionary<GeneralPage, int>();
         /// <summary>
         /// Sets the given page to the given index without checking to see if there are pages or collision indexes
         /// </summary>
@@ -538,7 +535,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
             // Registering the same page type twice overwrites the earlier index, and the earlier
             // page remains in _pages.
-            _mainPages[pageType] = index;
+            _pageIndexByType[pageType] = index;
 
             return index;
 
@@ -550,15 +547,15 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
         public void ClearAllPages()
         {
             // This removes pages from the panel and the lookups without disposing them.
-            _pageIndexLookup.Clear();
+            _pageTypeByPage.Clear();
             panelPageHost.Controls.Clear();
             _pages.Clear();
-            _mainPages.Clear();
+            _pageIndexByType.Clear();
         }
 
         public void ResetAllPageState()
         {
-            foreach (SkinWizardPageBase page in _pageIndexLookup.Keys)
+            foreach (SkinWizardPageBase page in _pageTypeByPage.Keys)
                 page.ResetState();
         }
 
@@ -589,7 +586,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
         int GetPageIndex(GeneralPage pageType)
         {
-            return _mainPages[pageType];
+            return _pageIndexByType[pageType];
         }
         #region Button state methods
 
@@ -716,17 +713,17 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
         #region Event handlers
 
-        private void btnNext_Click(object sender, System.EventArgs e)
+        private void btnNext_Click(object sender, EventArgs e)
         {
             Navigate(true);
         }
 
-        private void btnPrevious_Click(object sender, System.EventArgs e)
+        private void btnPrevious_Click(object sender, EventArgs e)
         {
             Navigate(false);
         }
 
-        private void btnCancel_Click(object sender, System.EventArgs e)
+        private void btnCancel_Click(object sender, EventArgs e)
         {
             CancelInternal();
         }
@@ -741,8 +738,8 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
         /// </summary>
         private void LoadExternalProperties()
         {
-            string exeFile = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
-            string configFile = System.IO.Path.Combine(exeFile, "installdata.dat");
+            string exeDirectory = Path.GetDirectoryName(Application.ExecutablePath);
+            string configFile = Path.Combine(exeDirectory, "installdata.dat");
             if (!File.Exists(configFile))
                 return;
 
@@ -965,9 +962,9 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
             // The array order defines the meaning of WizardHostButton values used by
             // SetButtonEnabledState and SetButtonVisibleState.
             _buttons = new Button[3];
-            _buttons[0] = btnPrevious;
-            _buttons[1] = btnNext;
-            _buttons[2] = btnCancel;
+            _buttons[(int)WizardHostButton.Back] = btnPrevious;
+            _buttons[(int)WizardHostButton.Next] = btnNext;
+            _buttons[(int)WizardHostButton.Cancel] = btnCancel;
         }
 
 
@@ -1035,7 +1032,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
             switch (currentPage)
             {
                 case GeneralPage.Welcome:
-                    switch (MeltaZo.Encrypto.Configuration.WizardData.Instance.FlowPath)
+                    switch (WizardData.Instance.FlowPath)
                     {
                         case FlowPath.Encrypt:
                             return GetPageIndex(GeneralPage.EncryptCreateVault);
@@ -1176,19 +1173,19 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
                 case GeneralPage.DismountListDrives:
                     {
                         Boolean dismountForced = false;
-                        MeltaZo.Encrypto.Configuration.Engines.DismountResult dismounted;
+                        MeltaZo.Encrypto.Configuration.Engines.DismountResult dismountResult;
                         // Only a locked-files failure asks the user. A Yes answer retries with a
                         // forced dismount, and any other answer or failure leads to
                         // DismountFailure.
                         while (true)
                         {
-                            dismounted = Encrypto.Engine.DismountVolume(WizardData.Instance.CurrentDrive.DriveLetter, dismountForced);
+                            dismountResult = Encrypto.Engine.DismountVolume(WizardData.Instance.CurrentDrive.DriveLetter, dismountForced);
 
-                            if (dismounted == MeltaZo.Encrypto.Configuration.Engines.DismountResult.Success)
+                            if (dismountResult == MeltaZo.Encrypto.Configuration.Engines.DismountResult.Success)
                                 return GetPageIndex(GeneralPage.DismountSuccess);
                             else if (!dismountForced)
                             {
-                                if (MeltaZo.Encrypto.Configuration.Engines.DismountResult.FailedLockedFiles == dismounted)
+                                if (MeltaZo.Encrypto.Configuration.Engines.DismountResult.FailedLockedFiles == dismountResult)
                                 {
                                     string message = "Volume contains files or folders being used by applications or system.\n\nForce lock?";
                                     DialogResult result = MessageBox.Show(this, message, "Volume Locked", MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2);
@@ -1223,16 +1220,16 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
                 case GeneralPage.ChangeVaultPassword:
                     {
-                        bool res = Encrypto.Engine.ChangePassword(WizardData.Instance.VaultFile.Path, WizardData.Instance.Password, WizardData.Instance.NewPassword);
+                        bool passwordChanged = Encrypto.Engine.ChangePassword(WizardData.Instance.VaultFile.Path, WizardData.Instance.Password, WizardData.Instance.NewPassword);
 
-                        return GetPageIndex(res ? GeneralPage.ChangePasswordVaultSuccess : GeneralPage.ChangePasswordFailure);
+                        return GetPageIndex(passwordChanged ? GeneralPage.ChangePasswordVaultSuccess : GeneralPage.ChangePasswordFailure);
                     }
 
                 case GeneralPage.ChangePasswordChangePassword:
                     {
-                        bool res = Encrypto.Engine.ChangePassword(WizardData.Instance.CurrentDrive, WizardData.Instance.Password, WizardData.Instance.NewPassword);
+                        bool passwordChanged = Encrypto.Engine.ChangePassword(WizardData.Instance.CurrentDrive, WizardData.Instance.Password, WizardData.Instance.NewPassword);
 
-                        return GetPageIndex(res ? GeneralPage.ChangePasswordDeviceSuccess : GeneralPage.ChangePasswordFailure);
+                        return GetPageIndex(passwordChanged ? GeneralPage.ChangePasswordDeviceSuccess : GeneralPage.ChangePasswordFailure);
                     }
 
                 case GeneralPage.ChangePasswordVaultSuccess:
@@ -1391,17 +1388,17 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
                         // The first attempt is not forced, so open files are reported before the
                         // user chooses to force.
                         Boolean dismountForced = false;
-                        MeltaZo.Encrypto.Configuration.Engines.DismountResult dismounted;
+                        MeltaZo.Encrypto.Configuration.Engines.DismountResult dismountResult;
 
                         while (true)
                         {
-                            dismounted = Encrypto.Engine.DismountVolume(WizardData.Instance.CurrentDrive.DriveLetter, dismountForced);
+                            dismountResult = Encrypto.Engine.DismountVolume(WizardData.Instance.CurrentDrive.DriveLetter, dismountForced);
 
-                            if (dismounted == MeltaZo.Encrypto.Configuration.Engines.DismountResult.Success)
+                            if (dismountResult == MeltaZo.Encrypto.Configuration.Engines.DismountResult.Success)
                                 return GetPageIndex(GeneralPage.DismountSuccess);
                             else if (!dismountForced)
                             {
-                                if (MeltaZo.Encrypto.Configuration.Engines.DismountResult.FailedLockedFiles == dismounted)
+                                if (MeltaZo.Encrypto.Configuration.Engines.DismountResult.FailedLockedFiles == dismountResult)
                                 {
                                     string message = "Volume contains files or folders being used by applications or system.\n\nForce lock?";
                                     DialogResult result = MessageBox.Show(this, message, "Volume Locked", MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2);
@@ -1437,9 +1434,9 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
 
                 case GeneralPage.ChangePasswordChangePassword:
                     {
-                        bool res = Encrypto.Engine.ChangePassword(WizardData.Instance.CurrentDrive, WizardData.Instance.Password, WizardData.Instance.NewPassword);
+                        bool passwordChanged = Encrypto.Engine.ChangePassword(WizardData.Instance.CurrentDrive, WizardData.Instance.Password, WizardData.Instance.NewPassword);
 
-                        return GetPageIndex(res ? GeneralPage.ChangePasswordDeviceSuccess : GeneralPage.ChangePasswordFailure);
+                        return GetPageIndex(passwordChanged ? GeneralPage.ChangePasswordDeviceSuccess : GeneralPage.ChangePasswordFailure);
                     }
 
                 case GeneralPage.ChangePasswordDeviceSuccess:
@@ -1484,7 +1481,7 @@ namespace MeltaZo.Encrypto.Configuration.WizardPages
             get
             {
                 // Page indexes are cast straight to GeneralPage here and in OnCanceling and
-                // CancelPage. This only holds because InitializeVaultPages registers each page at
+                // CancelPage. This only holds because InitializePages registers each page at
                 // the index equal to its enum value.
                 GeneralPage currentPage = (GeneralPage)CurrentPage.Index;
 
