@@ -14,7 +14,7 @@ namespace MeltaZo.Encrypto.Configuration.Engines
         FailedFileInUse = -3,
         FailedUnavailable = -2,
         FailedMounted = -1,
-        Failed0 = 0,
+        Failed = 0,
         MountSuccess = 1,
         MountSuccessShared = 2
     }

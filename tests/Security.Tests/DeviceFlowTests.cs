@@ -194,7 +194,7 @@ namespace Security.Tests
             Ui.Next(form);
             Assert.Equal(GeneralPage.ChangePasswordDeviceSuccess, Ui.Host(form).CurrentIndex);
             Assert.Equal(Resources.DeviceChangePassphraseSuccess, Ui.Find<Label>(Page(form), "lblResult").Text);
-            Assert.Equal(MountResult.Failed0, Encrypto.Engine.MountVolume("L:", image, "secret1", new MountOptionsManaged()));
+            Assert.Equal(MountResult.Failed, Encrypto.Engine.MountVolume("L:", image, "secret1", new MountOptionsManaged()));
             Assert.Equal(MountResult.MountSuccess, Encrypto.Engine.MountVolume("L:", image, "secret2", new MountOptionsManaged()));
         }
 

@@ -6,7 +6,6 @@ using System.IO;
 
 using Gfcs.Utilities;
 using CryptoWrap;
-using MeltaZo.Encrypto.Configuration.Engines;
 using MeltaZo.Encrypto.ModelData;
 namespace MeltaZo.Encrypto.Configuration.Engines
 {
@@ -180,15 +179,13 @@ namespace MeltaZo.Encrypto.Configuration.Engines
             FormatVolumeProcess process = new FormatVolumeProcess(progressCallback, null, drive, formatOptions, cryptoOptions, credentials);
             // This runs on the calling thread and blocks until the engine finishes. No completion
             // handler is passed, so no stage notice is raised.
-            bool ret = (bool)process.Process(_processor);
-            return ret;
+            return (bool)process.Process(_processor);
         }
 
         public bool FormatVault(string vaultFile, ulong vaultSize, FormatOptions formatOptions, CryptoOptions cryptoOptions, CompleteCredentials credentials, FormatStatusUpdate progressCallback)
         {
             FormatVaultProcess process = new FormatVaultProcess(progressCallback, null, vaultFile, vaultSize, formatOptions, cryptoOptions, credentials);
-            bool ret = (bool)process.Process(_processor);
-            return ret;
+            return (bool)process.Process(_processor);
         }
 
         public bool FormatDeviceAsync(AvailableDrive drive, FormatOptions formatOptions, CryptoOptions cryptoOptions, CompleteCredentials credentials, EventHandler<FormatDeviceStageChangeEventArgs> callback, FormatStatusUpdate progressCallback)
@@ -298,9 +295,7 @@ namespace MeltaZo.Encrypto.Configuration.Engines
 
             public override object Process(Processor processor)
             {
-                bool ret = processor.FormatVolumeManaged(_drive, _formatOptions, _cryptoOptions, _completeCredentials, _progressCB);
-                return ret;
-
+                return processor.FormatVolumeManaged(_drive, _formatOptions, _cryptoOptions, _completeCredentials, _progressCB);
             }
         }
 
@@ -320,8 +315,7 @@ namespace MeltaZo.Encrypto.Configuration.Engines
 
             public override object Process(Processor processor)
             {
-                object ret = processor.FormatVaultManaged(_vaultPath, _vaultSize, _formatOptions, _cryptoOptions, _completeCredentials, _progressCB);
-                return ret;
+                return processor.FormatVaultManaged(_vaultPath, _vaultSize, _formatOptions, _cryptoOptions, _completeCredentials, _progressCB);
             }
         }
         #endregion FormatVolumeProcess
@@ -368,8 +362,7 @@ namespace MeltaZo.Encrypto.Configuration.Engines
 
         public List<AvailableDrive> GetMountedDrives()
         {
-            List<AvailableDrive> availdrives = _processor.GetMountedDisks();
-            return availdrives;
+            return _processor.GetMountedDisks();
         }
         #endregion Get Drives
 
