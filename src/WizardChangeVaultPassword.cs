@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -41,9 +40,9 @@ namespace MeltaZo.Encrypto.Configuration
 		private System.Windows.Forms.ColumnHeader _colLastMountedDrive;
 		private System.Windows.Forms.ColumnHeader _colVaultFileLocation;
 		private string _selectedVaultFile;
-		private long _vaultFileSize;
+		private long _vaultFileSizeMB;
 		private string _selectedDriveFormat;
-		private System.Collections.Generic.List<AvailableDrive> _mountedDrives;
+		private List<AvailableDrive> _mountedDrives;
 		private bool _isModified;
 		private bool _showVaultFolderColumn;
 		#endregion
@@ -357,7 +356,7 @@ namespace MeltaZo.Encrypto.Configuration
 				WizardData.Instance.NewPassword = edtNewPassword.Text;
 				// The size passed here is the megabyte figure from ChooseVaultFile, not the byte
 				// length.
-				WizardData.Instance.VaultFile = new CryptoVault( _selectedVaultFile, _vaultFileSize,
+				WizardData.Instance.VaultFile = new CryptoVault( _selectedVaultFile, _vaultFileSizeMB,
 				                                                 _selectedDriveFormat, null );
 			} //if
 			base.OnNavigateAway( next );
@@ -431,8 +430,8 @@ namespace MeltaZo.Encrypto.Configuration
 			VaultHistory v = WizardData.Instance.VaultHistory.FindVault(fullPath);
 			if (v == null)
 			{
-				FileInfo item = new FileInfo(fullPath);
-				v = WizardData.Instance.VaultHistory.RegisterVault(fullPath, (ulong)item.Length, "");
+				FileInfo fi = new FileInfo(fullPath);
+				v = WizardData.Instance.VaultHistory.RegisterVault(fullPath, (ulong)fi.Length, "");
 			}
 			else
 			{
@@ -534,7 +533,7 @@ namespace MeltaZo.Encrypto.Configuration
 
 					// Stored in whole megabytes, truncated: a file of 5,767,168 bytes gives 5, and
 					// anything under 1 MB gives 0.
-					_vaultFileSize = fi.Length / 1024 / 1024;
+					_vaultFileSizeMB = fi.Length / 1024 / 1024;
 					vaultFileSelected = true;
 
 					_selectedDriveFormat = GeneralUtilities.DetermineTargetVaultDriveFormat( vaultFile );

@@ -9,13 +9,12 @@ namespace MeltaZo.Encrypto.Configuration
     using System.Diagnostics;
     using System.IO;
     using System.Threading;
-    using System.Windows.Forms;
 
     internal class WizardData
     {
         private static WizardData _instance;
         private bool _mountOnlyMode = true;
-        private int _minimumPassword = 6;
+        private int _minimumPasswordLength = 6;
         private FormatOptions _formatOptions = new FormatOptions();
         private CryptoOptions _cryptoOptions = new CryptoOptions();
         private MountOptionsManaged _mountOptions = new MountOptionsManaged();
@@ -121,8 +120,8 @@ namespace MeltaZo.Encrypto.Configuration
 
         public int MinimumPasswordLength
         {
-            get { return _minimumPassword; }
-            set { _minimumPassword = value; }
+            get { return _minimumPasswordLength; }
+            set { _minimumPasswordLength = value; }
         }
 
         public CredentialStage CredentialStage
@@ -225,7 +224,7 @@ namespace MeltaZo.Encrypto.Configuration
             }
 
             // default password setting
-            _minimumPassword = cap.License.MinimumPasswordLength;
+            _minimumPasswordLength = cap.License.MinimumPasswordLength;
             _defaultVaultFileName = cap.License.DefaultVaultFileName;
 
             _cryptoOptions.Encryption = cap.DefaultEncryption;
@@ -421,9 +420,7 @@ namespace MeltaZo.Encrypto.Configuration
                          RegistryKeyPermissionCheck.ReadWriteSubTree))
                 using (RegistryKey regCe = regCms.CreateSubKey("GaldaTo"))
                 {
-                    string[] values = regCe.GetSubKeyNames();
-
-                    foreach (string keyValue in values)
+                    foreach (string keyValue in regCe.GetSubKeyNames())
                     {
                         VaultHistory vaultHist = VaultHistory.ReadFromRegistry(regCe, keyValue);
                         if (null == vaultHist)
@@ -433,18 +430,18 @@ namespace MeltaZo.Encrypto.Configuration
                         // FindVault build.
                         this[keyValue] = vaultHist;
 
-                        string vaultPath = Path.GetDirectoryName(vaultHist.Path);
+                        string vaultFolder = Path.GetDirectoryName(vaultHist.Path);
 
                         // set file monitoring to detect when a vault is renamed or deleted; a
                         // folder that is gone has nothing to watch, and its vaults are trimmed after
                         // reading
-                        if (false == _vaultWatchers.ContainsKey(vaultPath) && Directory.Exists(vaultPath))
+                        if (false == _vaultWatchers.ContainsKey(vaultFolder) && Directory.Exists(vaultFolder))
                         {
-                            FileSystemWatcher vaultWatcher = new FileSystemWatcher(vaultPath);
+                            FileSystemWatcher vaultWatcher = new FileSystemWatcher(vaultFolder);
                             vaultWatcher.NotifyFilter = NotifyFilters.FileName;
                             vaultWatcher.Deleted += VaultDeleted;
                             vaultWatcher.Renamed += VaultRenamed;
-                            _vaultWatchers[vaultPath] = vaultWatcher;
+                            _vaultWatchers[vaultFolder] = vaultWatcher;
                             vaultWatcher.EnableRaisingEvents = true;
                         }
                     }
@@ -518,18 +515,17 @@ namespace MeltaZo.Encrypto.Configuration
         {
             try
             {
-                using (Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software",
-                        Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree))
-                using (Microsoft.Win32.RegistryKey regCms = reg.CreateSubKey("MeltaZo",
-                         Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree))
-                using (Microsoft.Win32.RegistryKey regGaldato = regCms.CreateSubKey("GaldaTo"))
+                using (RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software",
+                        RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (RegistryKey regCms = reg.CreateSubKey("MeltaZo",
+                         RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (RegistryKey regGaldato = regCms.CreateSubKey("GaldaTo"))
                 {
                     // Entries are only written or overwritten here; removals are applied to the
                     // registry by TrimDeadVaults and RemoveVaultHistory.
                     foreach (string keyValue in this.Keys)
                     {
-                        VaultHistory v = this[keyValue];
-                        v.CreateRegKey(regGaldato, keyValue).Close();
+                        this[keyValue].CreateRegKey(regGaldato, keyValue).Close();
                     }
                 }
             }  catch (Exception ex)
@@ -567,10 +563,10 @@ namespace MeltaZo.Encrypto.Configuration
             return result;
         }
 
-        public void RemoveVaultHistory(VaultHistory @remove)
+        public void RemoveVaultHistory(VaultHistory vault)
         {
             // The entry leaves memory and the registry, so it does not come back at the next start.
-            string key = @remove.Path.Replace('\\', '@').Replace('/', '@');
+            string key = vault.Path.Replace('\\', '@').Replace('/', '@');
 
             if (Remove(key))
             {
@@ -578,19 +574,19 @@ namespace MeltaZo.Encrypto.Configuration
                 using (RegistryKey regCms = reg.CreateSubKey("MeltaZo"))
                 using (RegistryKey regGaldato = regCms.CreateSubKey("GaldaTo"))
                     regGaldato.DeleteSubKeyTree(key, false);
-                OnVaultRemoved(@remove);
+                OnVaultRemoved(vault);
             }
         }
 
         public void TrimDeadVaults()
         {
-            using (Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software",
-                    Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree))
+            using (RegistryKey reg = Registry.CurrentUser.CreateSubKey("Software",
+                    RegistryKeyPermissionCheck.ReadWriteSubTree))
             {
-                using (Microsoft.Win32.RegistryKey regCms = reg.CreateSubKey("MeltaZo",
-                         Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree))
+                using (RegistryKey regCms = reg.CreateSubKey("MeltaZo",
+                         RegistryKeyPermissionCheck.ReadWriteSubTree))
                 {
-                    using (Microsoft.Win32.RegistryKey regGaldato = regCms.CreateSubKey("GaldaTo"))
+                    using (RegistryKey regGaldato = regCms.CreateSubKey("GaldaTo"))
                     {
                         // The keys are copied first because the loop removes entries, and a
                         // dictionary cannot change while it is being enumerated.
@@ -604,8 +600,7 @@ namespace MeltaZo.Encrypto.Configuration
                             {
                                 VaultHistory vault = this[keyValue];
 
-                                string path = vault.Path;
-                                if (false == File.Exists(path))
+                                if (false == File.Exists(vault.Path))
                                 {
                                     // The entry is removed before the event is raised, so handlers
                                     // already see the updated list.

@@ -1,12 +1,7 @@
 #region Using directives
 
 using System;
-using System.Windows.Forms;
 using MeltaZo.Encrypto.Configuration.WizardPages;
-using MeltaZo.Encrypto.Configuration.Controls;
-using MeltaZo.Encrypto.Configuration.Engines;
-using MeltaZo.Encrypto.ModelData;
-using MeltaZo.Encrypto.Configuration.Utilities;
 
 #endregion
 

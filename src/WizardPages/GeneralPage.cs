@@ -1,5 +1,3 @@
-using System;
-
 namespace MeltaZo.Encrypto.Configuration.WizardPages
 {
     /// <summary>
