@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
-using System.Drawing;
 using MeltaZo.Encrypto.ModelData;
-using MeltaZo.Encrypto.Configuration;
 using MeltaZo.Encrypto.Configuration.Engines;
 
 using MeltaZo.Encrypto.Configuration.Utilities;
@@ -50,7 +48,7 @@ namespace MeltaZo.Encrypto.Configuration
         /// <summary>
         /// Algorithms come from the shared defaults and are not chosen in this dialog.
         /// </summary>
-        public MeltaZo.Encrypto.ModelData.EncryptionAlg EncryptionAlgorithm
+        public EncryptionAlg EncryptionAlgorithm
         {
             get
             {
@@ -59,7 +57,7 @@ namespace MeltaZo.Encrypto.Configuration
         }
 
 
-        public MeltaZo.Encrypto.ModelData.HashAlg HashAlgorithm
+        public HashAlg HashAlgorithm
         {
             get
             {
@@ -78,7 +76,7 @@ namespace MeltaZo.Encrypto.Configuration
             {
                 FormatOptions formatOption = new FormatOptions();
                 // default to FAT32 no matter what the options say
-                foreach (MeltaZo.Encrypto.ModelData.CoreOption<MeltaZo.Encrypto.ModelData.DriveFormat> opt in Capabilities.Instance.DriveFormats)
+                foreach (CoreOption<DriveFormat> opt in Capabilities.Instance.DriveFormats)
                 {
                     if (opt.Text == "FAT32")
                     {
@@ -98,8 +96,8 @@ namespace MeltaZo.Encrypto.Configuration
         /// </summary>
         private void IndividualEncryptDialog_Load(object sender, EventArgs e)
         {
-            this.edtPassword.TextChanged += new System.EventHandler(this.Password_TextChanged);
-            this.edtConfirm.TextChanged += new System.EventHandler(this.Password_TextChanged);
+            this.edtPassword.TextChanged += new EventHandler(this.Password_TextChanged);
+            this.edtConfirm.TextChanged += new EventHandler(this.Password_TextChanged);
 
             this.edtDriveLetter.Text = _drive.DriveLetter;
             this.edtDevice.Text = _drive.DriveName;
@@ -119,7 +117,7 @@ namespace MeltaZo.Encrypto.Configuration
         private void UpdateControls()
         {
             // update strength
-            this.passwordStrengthIndicator1.PasswordStrength = MeltaZo.Encrypto.Configuration.Utilities.PasswordVerify.DetermineStrength(this.edtPassword.Text);
+            this.passwordStrengthIndicator1.PasswordStrength = PasswordVerify.DetermineStrength(this.edtPassword.Text);
 
             ValidatePassword();
 
@@ -174,8 +172,7 @@ namespace MeltaZo.Encrypto.Configuration
         /// </summary>
         private void edtPassword_KeyUp(object sender, KeyEventArgs e)
         {
-            bool valid = ValidatePassword();
-            if (valid && e.KeyCode == Keys.Return)
+            if (ValidatePassword() && e.KeyCode == Keys.Return)
             {
                 btnOK_Click(sender, e);
             }
@@ -187,7 +184,7 @@ namespace MeltaZo.Encrypto.Configuration
             if (this.cbQuickFormat.Checked && !_doneQuickPrompt)
             {
                 _doneQuickPrompt = true;
-                System.Windows.Forms.MessageBox.Show(this, IndividualEncryptDialog.QUICKFORMAT_WARNING, LABEL_CONFIRMATION, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, IndividualEncryptDialog.QUICKFORMAT_WARNING, LABEL_CONFIRMATION, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 
@@ -206,7 +203,7 @@ namespace MeltaZo.Encrypto.Configuration
         {
             if (ValidatePassword())
             {
-                DialogResult dr = System.Windows.Forms.MessageBox.Show(this, IndividualEncryptDialog.FORMAT_ERASE_WARNING, LABEL_CONFIRMATION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                DialogResult dr = MessageBox.Show(this, IndividualEncryptDialog.FORMAT_ERASE_WARNING, LABEL_CONFIRMATION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
                 if (dr == DialogResult.No)
                 {
                     return;
@@ -221,8 +218,8 @@ namespace MeltaZo.Encrypto.Configuration
                 options.Hash = this.HashAlgorithm;
 
 
-                MeltaZo.Encrypto.ModelData.CompleteCredentials credentials = new MeltaZo.Encrypto.ModelData.CompleteCredentials();
-                credentials.MainCredential = new MeltaZo.Encrypto.ModelData.PersonalCredential();
+                CompleteCredentials credentials = new CompleteCredentials();
+                credentials.MainCredential = new PersonalCredential();
                 credentials.MainCredential.Password = this._password;
 
 
@@ -231,12 +228,12 @@ namespace MeltaZo.Encrypto.Configuration
                 // Returns before formatting ends; completion arrives in FormatStatusChange and
                 // progress in ProgressUpdate.
                 Encrypto.Engine.FormatDeviceAsync(_drive, this.FormatOption, options, credentials,
-                         new System.EventHandler<FormatDeviceStageChangeEventArgs>(FormatStatusChange),
-                         new MeltaZo.Encrypto.ModelData.FormatStatusUpdate(ProgressUpdate));
+                         new EventHandler<FormatDeviceStageChangeEventArgs>(FormatStatusChange),
+                         new FormatStatusUpdate(ProgressUpdate));
             }
             else
             {
-                System.Windows.Forms.MessageBox.Show(ERROR_PASSPHRASE_MUST_MATCH_ENCRYPT);
+                MessageBox.Show(ERROR_PASSPHRASE_MUST_MATCH_ENCRYPT);
             }
 
         }
@@ -260,7 +257,7 @@ namespace MeltaZo.Encrypto.Configuration
                     this.progressBar1.Value = this.progressBar1.Maximum;
 
                     // ask about mounting...
-                    DialogResult = System.Windows.Forms.MessageBox.Show(IndividualEncryptDialog.CONFIRM_MOUNT_NEW_DRIVE, LABEL_MOUNT_NEW_DRIVE, MessageBoxButtons.YesNo);
+                    DialogResult = MessageBox.Show(IndividualEncryptDialog.CONFIRM_MOUNT_NEW_DRIVE, LABEL_MOUNT_NEW_DRIVE, MessageBoxButtons.YesNo);
 
                     // cue the dialog to close after this form completes
                     this.Close();
@@ -268,14 +265,14 @@ namespace MeltaZo.Encrypto.Configuration
                 else if (e.Stage == FormatStage.Failed)
                 {
                     // The dialog stays open, with Encrypt enabled again for another try.
-                    System.Windows.Forms.MessageBox.Show(this, Properties.Resources.DeviceFormatFailed, "Error");
+                    MessageBox.Show(this, Properties.Resources.DeviceFormatFailed, "Error");
                     this.btnOK.Enabled = true;
                 }
             }
             catch (Exception exc)
             {
 
-                System.Console.WriteLine("Exception:" + exc.Message);
+                Console.WriteLine("Exception:" + exc.Message);
                 throw;
             }
         }
@@ -290,8 +287,7 @@ namespace MeltaZo.Encrypto.Configuration
 
             if (this.InvokeRequired)
             {
-                MeltaZo.Encrypto.ModelData.FormatStatusUpdate statusUpdate = new MeltaZo.Encrypto.ModelData.FormatStatusUpdate(ProgressUpdate);
-                this.BeginInvoke(statusUpdate, sector, totalSectors);
+                this.BeginInvoke(new FormatStatusUpdate(ProgressUpdate), sector, totalSectors);
                 return 1;
             }
 
@@ -312,7 +308,7 @@ namespace MeltaZo.Encrypto.Configuration
             catch (Exception exc)
             {
 
-                System.Console.WriteLine("Exception:" + exc.Message);
+                Console.WriteLine("Exception:" + exc.Message);
                 throw;
             }
 

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Gfcs.Controls;
-using MeltaZo.Encrypto.Configuration;
 using MeltaZo.Encrypto.Configuration.Utilities;
 using MeltaZo.Encrypto.ModelData;
 
@@ -80,14 +78,14 @@ namespace MeltaZo.Encrypto.Configuration
             _mountedDrives = Encrypto.Engine.GetMountedDrives();
 
             // Disable the following controls until actual support for these features are added to TCrypt and TFormat.
-            bool showAlgorithm = false;
+            bool showQuickFormat = false;
             bool showFormatOptions = false;
 
             // Attached in code, since the designer wires no handler for this box.
             chkQuickFormat.CheckedChanged += new EventHandler(chkQuickFormat_CheckedChanged);
             lblSelectFileSystem.Visible = showFormatOptions;
             cmbFileSystem.Visible = showFormatOptions;
-            chkQuickFormat.Visible = showAlgorithm;	
+            chkQuickFormat.Visible = showQuickFormat;	
 
             // Set maximum vault size based on the product license.
             if (Capabilities.Instance.License.Edition == ProductEdition.Home)
@@ -120,7 +118,7 @@ namespace MeltaZo.Encrypto.Configuration
             }
             nudVaultSize.Value = defaultVaultSizeMB;
 
-            ParentHost.SetButtonEnabledState(Gfcs.Controls.WizardHostButton.Back, false);
+            ParentHost.SetButtonEnabledState(WizardHostButton.Back, false);
             UpdateControls();
             UpdateVaultSizeWarningLabel();
             UpdateRemainingSize();
@@ -136,11 +134,11 @@ namespace MeltaZo.Encrypto.Configuration
 
             // Names in the mounted drive list carry the "\??\" prefix before the file path, so the
             // same prefix is added before comparing. Case is ignored.
-            string pathLower = @"\??\" + path;
+            string prefixedPath = @"\??\" + path;
             // _mountedDrives is filled in OnLoad, so this must not run before the page has loaded.
             foreach (AvailableDrive drive in _mountedDrives)
             {
-                if (pathLower.Equals(drive.DriveName, StringComparison.CurrentCultureIgnoreCase))
+                if (prefixedPath.Equals(drive.DriveName, StringComparison.CurrentCultureIgnoreCase))
                     return true;
             }
 
@@ -245,7 +243,7 @@ namespace MeltaZo.Encrypto.Configuration
             if (next)
             {
                 long vaultSize = GetDesiredVaultSize();
-                string vFile = VaultFullPath;
+                string vaultFile = VaultFullPath;
 
                 FormatOptions formatOptions = WizardData.Instance.FormatOptions;
                 // NtfsThreshold is in megabytes and vaultSize is in bytes, so it is scaled to
@@ -262,11 +260,11 @@ namespace MeltaZo.Encrypto.Configuration
 
                 // Quick format is set only when NTFS was chosen and the box is checked. VFAT
                 // always gets a full format.
-                formatOptions.QuickFormat = (formatOptions.Format.Value == DriveFormat.NTFS) && chkQuickFormat.Checked? true : false;
+                formatOptions.QuickFormat = (formatOptions.Format.Value == DriveFormat.NTFS) && chkQuickFormat.Checked;
 
                 // The vault records the format of the drive it is stored on. This is separate from
                 // the format chosen for the vault contents above.
-                WizardData.Instance.VaultFile = new CryptoVault(vFile, vaultSize, _selectedDriveFormat, null);
+                WizardData.Instance.VaultFile = new CryptoVault(vaultFile, vaultSize, _selectedDriveFormat, null);
             }
             base.OnNavigateAway(next);
         }
@@ -332,8 +330,7 @@ namespace MeltaZo.Encrypto.Configuration
                 // Any failure to read the drive counts as zero free space. The space checks then
                 // fail and Next stays disabled.
                 DriveInfo info = new DriveInfo(target.Substring(0, 1));
-                long availSpace = info.AvailableFreeSpace;
-                return availSpace;
+                return info.AvailableFreeSpace;
             }
             catch (Exception)
             {
@@ -349,8 +346,7 @@ namespace MeltaZo.Encrypto.Configuration
         {
             // The spinner holds megabytes. It is cast to long before multiplying so large Pro
             // sizes do not overflow int. For example, 10 MB becomes 10485760 bytes.
-            long desiredVaultSize = (long)nudVaultSize.Value * 1024 * 1024;
-            return desiredVaultSize;
+            return (long)nudVaultSize.Value * 1024 * 1024;
         }
 
         /// <summary>
@@ -384,18 +380,18 @@ namespace MeltaZo.Encrypto.Configuration
                 {
                     drive = Path.GetPathRoot(selectedPath);
                     driveInfo = new DriveInfo(drive);
-                    bool isProHome = false;
+                    bool isHomeEdition = false;
 
                     if (Capabilities.Instance.License.Edition == ProductEdition.Home)
-                        isProHome = true;
+                        isHomeEdition = true;
 
                     // Fixed and removable drives are always accepted. Network drives are accepted
                     // only for editions other than Home. Every other drive type is rejected.
                     if ((driveInfo.DriveType != DriveType.Fixed) && (driveInfo.DriveType != DriveType.Removable) 
-                        && (driveInfo.DriveType != DriveType.Network || isProHome))
+                        && (driveInfo.DriveType != DriveType.Network || isHomeEdition))
                     {
                         string errorString;
-                        errorString = isProHome ? String.Format(Properties.Resources.ErrorCannotCreateVaultNoNetworkDrive, drive)
+                        errorString = isHomeEdition ? String.Format(Properties.Resources.ErrorCannotCreateVaultNoNetworkDrive, drive)
                                                     : String.Format(Properties.Resources.ErrorCannotCreateVaultAllowNetworkDrive, drive);
                         // Show a message box telling user why they cannot create the vault on this drive.
                         MessageBox.Show(this, errorString, "Error");
@@ -571,9 +567,7 @@ namespace MeltaZo.Encrypto.Configuration
             // Without a folder no full path exists, so the warning is left as it was.
             if (!String.IsNullOrEmpty(VaultLocation))
             {
-                string path = VaultFullPath;
-                string file = path;
-                if (File.Exists(file))
+                if (File.Exists(VaultFullPath))
                 {
                     lblWarnVaultFileExists.Visible = true;
                 }

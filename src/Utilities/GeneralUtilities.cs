@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 using MeltaZo.Encrypto.Configuration.Properties;
 using MeltaZo.Encrypto.Formatter;
-using MeltaZo.Encrypto.ModelData;
 using System.Security.Principal;
 using System.Text;
 
@@ -132,7 +131,7 @@ namespace MeltaZo.Encrypto.Configuration.Utilities
             StringBuilder text = new StringBuilder();
 
             // A space goes before every upper-case letter after the first character, so a run of
-            // capitals is split letter by letter: "GaldaTo" becomes "C E Secure". An empty name
+            // capitals is split letter by letter: "CESecure" becomes "C E Secure". An empty name
             // returns an empty string.
             for (int ii = 0; ii < name.Length; ii++)
             {
@@ -172,7 +171,7 @@ namespace MeltaZo.Encrypto.Configuration.Utilities
             {
                 // No format provider is given, so the decimal separator follows the current
                 // culture.
-                return String.Format("{0:####.#} PB", bytes / 1125899906842624.0);
+                return String.Format("{0:####.#} PB", bytes / (double)BytesPerPb);
             }
 
             if (bytes > 108851651149824UL)
@@ -182,7 +181,7 @@ namespace MeltaZo.Encrypto.Configuration.Utilities
 
             if (bytes >= BytesPerTb)
             {
-                return String.Format("{0:####.#} TB", bytes / 1099511627776.0);
+                return String.Format("{0:####.#} TB", bytes / (double)BytesPerTb);
             }
 
             if (bytes > 106300440576UL)
@@ -192,7 +191,7 @@ namespace MeltaZo.Encrypto.Configuration.Utilities
 
             if (bytes >= BytesPerGb)
             {
-                return String.Format("{0:####.#} GB", bytes / 1073741824.0);
+                return String.Format("{0:####.#} GB", bytes / (double)BytesPerGb);
             }
 
             if (bytes > 103809024UL)
@@ -202,7 +201,7 @@ namespace MeltaZo.Encrypto.Configuration.Utilities
 
             if (bytes >= BytesPerMb)
             {
-                return String.Format("{0:####.#} MB", bytes / 1048576.0);
+                return String.Format("{0:####.#} MB", bytes / (double)BytesPerMb);
             }
 
             // KB has no decimal tier, and exactly 1024 bytes stays in bytes: 1024 shows "1024
@@ -262,12 +261,12 @@ namespace MeltaZo.Encrypto.Configuration.Utilities
 
             while (true)
             {
-                string test = fileName + alt;
-                string testName = String.Format("{0}.{1}", Path.Combine(folderPath, test), DefaultExtension);
+                string candidateName = fileName + alt;
+                string candidatePath = String.Format("{0}.{1}", Path.Combine(folderPath, candidateName), DefaultExtension);
 
-                if (!File.Exists(testName))
+                if (!File.Exists(candidatePath))
                 {
-                    return test;
+                    return candidateName;
                 }
 
                 ++alt;
@@ -384,8 +383,7 @@ namespace MeltaZo.Encrypto.Configuration.Utilities
                     // This reflects the token of the running process. Under UAC, a non-elevated
                     // process of an administrator account reports false.
                     WindowsPrincipal winPrincipal = new WindowsPrincipal(selfID);
-                    bool isAdmin = winPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
-                    return isAdmin;
+                    return winPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
                 }
             }
         }
