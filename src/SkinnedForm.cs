@@ -489,7 +489,7 @@ namespace MeltaZo.Encrypto.Configuration
                 skinWizardHost1.HideCover();
                 skinWizardHost1.ShowWizardButtons(true);
             }
-            var cursorPoint        = this.PointToClient(Cursor.Position);
+            var cursorPoint         = this.PointToClient(Cursor.Position);
 
             // The title is put back only once the cursor has left the toolbar, and only when a
             // page is shown. While moving between buttons, the next hover sets its own title.
