@@ -690,12 +690,15 @@ namespace MeltaZo.Encrypto.Configuration
             {
                 components.Dispose();
             }
-            // The timers would go on ticking on the closed window. The tray icon stays: after a
-            // hidden start it is the way back to a new window, and it disposes itself.
+            // The timers would go on ticking on the closed window. After a plain start the tray
+            // icon goes with the window, so that closing it ends the program. After a hidden start
+            // the tray icon stays: it is the way back to a new window, and it disposes itself.
             if (disposing)
             {
                 _pollingTimer.Dispose();
                 _mountedVolumeOptionsTimer.Dispose();
+                if (!ProgramArguments.StartupHidden)
+                    _trayIcon.Dispose();
             }
             base.Dispose(disposing);
         }

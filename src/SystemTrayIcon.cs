@@ -38,7 +38,8 @@ namespace MeltaZo.Encrypto.Configuration
 
         /// <summary>
         /// Shows the main window. When it was closed, a new one is shown, which stays open and
-        /// brings its own tray icon in place of this one.
+        /// brings its own tray icon in place of this one. Only while it loads is the start read
+        /// as plain, so that it does not close itself; closing it later keeps its tray icon.
         /// </summary>
         public void Open()
         {
@@ -47,6 +48,7 @@ namespace MeltaZo.Encrypto.Configuration
                 ProgramArguments.StartupHidden = false;
                 Dispose();
                 new SkinnedForm().Show();
+                ProgramArguments.StartupHidden = true;
                 return;
             }
 

@@ -133,8 +133,7 @@ namespace Security.Tests
 
         private static string Balloon(SkinnedForm form)
         {
-            object tray = typeof(SkinnedForm).GetField("_trayIcon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-            return ((NotifyIcon)typeof(SystemTrayIcon).GetField("_notifyIcon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tray)).BalloonTipText;
+            return Ui.TrayIcon(form).BalloonTipText;
         }
     }
 }

@@ -32,6 +32,39 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void ClosingThePlainStartWindowTakesItsTrayIconWhileAWindowOpenedFromTheTrayLeavesOne()
+        {
+            Ui.Run(() =>
+            {
+                Ui.SetLicense(ProductEdition.Basic);
+                SkinnedForm form = Ui.OpenMainWindow();
+                NotifyIcon icon = Ui.TrayIcon(form);
+                form.Close();
+                Assert.False(icon.Visible);
+
+                ProgramArguments.StartupHidden = true;
+                try
+                {
+                    SkinnedForm hidden = new SkinnedForm();
+                    hidden.Show();
+                    Assert.True(Ui.Pump(() => hidden.IsDisposed));
+                    Assert.True(Ui.TrayIcon(hidden).Visible);
+
+                    Ui.Tray(hidden).Open();
+                    SkinnedForm opened = Application.OpenForms.OfType<SkinnedForm>().Last();
+                    Assert.True(Ui.Pump(() => Ui.Host(opened).CurrentPage is WizardWelcome));
+                    opened.Close();
+                    Assert.True(Ui.TrayIcon(opened).Visible);
+                    Ui.Tray(opened).Dispose();
+                }
+                finally
+                {
+                    ProgramArguments.StartupHidden = false;
+                }
+            });
+        }
+
+        [Fact]
         public void DraggingTheBottomLeftGripLeftWidensTheWindowToTheLeft()
         {
             Ui.Run(() =>

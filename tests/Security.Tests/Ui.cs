@@ -95,6 +95,16 @@ namespace Security.Tests
         public static IEnumerable<T> All<T>(Control parent) where T : Control =>
             parent.Controls.Cast<Control>().SelectMany(c => All<T>(c).Concat(c is T t ? new[] { t } : new T[0]));
 
+        public static SystemTrayIcon Tray(SkinnedForm form)
+        {
+            return (SystemTrayIcon)typeof(SkinnedForm).GetField("_trayIcon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        public static NotifyIcon TrayIcon(SkinnedForm form)
+        {
+            return (NotifyIcon)typeof(SystemTrayIcon).GetField("_notifyIcon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Tray(form));
+        }
+
         public static SkinWizardHost Host(SkinnedForm form)
         {
             return Find<SkinWizardHost>(form, "skinWizardHost1");
